@@ -1,0 +1,66 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class MiniMap : MonoBehaviour {
+    public GameObject tile;
+    public float offsetTile;
+    public Transform containerTile;
+    public GameObject TileImage;
+    public GameObject LootImage;
+    public float offsetRoom = 1f;
+    [HideInInspector]
+    public List<ProceduralRoom> rooms = new List<ProceduralRoom>();
+
+    // Use this for initialization
+    public void Start() {
+        if (Core.proceduralGenerate == null)
+            gameObject.SetActive(false);
+    }
+    public void AddRoom(ProceduralRoom room)
+    {
+        if (!rooms.Contains(room))
+        {
+            rooms.Add(room);
+            var clone = Instantiate(tile,containerTile);
+            clone.GetComponent<RectTransform>().sizeDelta = new Vector2((float)room.leaf.width, (float)room.leaf.height) * offsetTile; ;
+            clone.GetComponent<RectTransform>().localPosition = new Vector2(room.transform.localPosition.x,room.transform.localPosition.z) * offsetRoom;
+            if (room.roomSetting.config.spriteOnMap != null)
+            {
+                GameObject sp = Instantiate(TileImage, clone.transform);
+                sp.GetComponent<Image>().sprite = room.roomSetting.config.spriteOnMap;
+                sp.transform.localPosition = Vector3.zero;
+
+            }
+
+            foreach (Rectangle hall in room.leaf.halls)
+            {
+                var c1 = Instantiate(tile, containerTile);
+                c1.GetComponent<RectTransform>().sizeDelta = new Vector2((float)hall.right, (float)hall.bottom)* offsetTile;
+                c1.GetComponent<RectTransform>().localPosition = new Vector2(hall.GetCenter().x, hall.GetCenter().z) * Core.proceduralGenerate.offsetTile * offsetRoom;
+            }
+            foreach (Transform item in room.lootObject)
+            {
+                var c1 = Instantiate(LootImage, containerTile);
+                c1.GetComponent<RectTransform>().localPosition = new Vector2(item.position.x, item.position.z) * offsetRoom;
+            }
+        }
+    }
+    void Update()
+    {
+        UpdateBunkerMap();
+    }
+    void UpdateBunkerMap()
+    {
+        if (Core.proceduralGenerate == null)
+            return;
+        Vector2 pos = Core.player.transform.localPosition;
+        containerTile.localPosition = new Vector3(pos.x, Core.player.transform.localPosition.z) * offsetRoom * -1.0f;
+    }
+    public void Tap() {
+        Core.sound.AudioTap();
+    }
+    public void ShowMap() {
+        Tap();
+    }
+}

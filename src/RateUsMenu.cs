@@ -1,0 +1,58 @@
+/*
+ * Decides when to show a rating prompt from a counter saved under the RateUs key. The first check
+ * stores 0. Each later check adds one, and once the count reaches 10 it opens the panel and hides
+ * the HUD. A value of -1 stops all prompts. "Not right now" stores 6, so the prompt returns on the
+ * fourth check after it.
+ */
+using UnityEngine;
+
+public class RateUsMenu : MonoBehaviour {
+
+    public string urlAndroid;
+    public string urlIOS;
+
+    public void CheckRateUs()
+    {
+        if (PlayerPrefs.HasKey("RateUs"))
+        {
+            int id = PlayerPrefs.GetInt("RateUs");
+            if (id == -1)
+            {
+                return;
+            }
+
+            id++;
+            if (id >= 10)
+            {
+                gameObject.SetActive(true);
+                Core.hud.HUD.SetActive(false);
+            }
+            PlayerPrefs.SetInt("RateUs", id);
+        }
+        else
+        {
+            PlayerPrefs.SetInt("RateUs", 0);
+        }
+    }
+
+    public void ClickSure()
+    {
+        Application.OpenURL(urlAndroid);
+        PlayerPrefs.SetInt("RateUs", -1);
+        gameObject.SetActive(false);
+        Core.hud.HUD.SetActive(true);
+    }
+    public void ClickNotRightNow()
+    {
+        PlayerPrefs.SetInt("RateUs", 6);
+        gameObject.SetActive(false);
+        Core.hud.HUD.SetActive(true);
+    }
+
+    public void ClickDontAskAgain()
+    {
+        PlayerPrefs.SetInt("RateUs", -1);
+        gameObject.SetActive(false);
+        Core.hud.HUD.SetActive(true);
+    }
+}

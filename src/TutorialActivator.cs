@@ -1,0 +1,32 @@
+using UnityEngine;
+using UnityEngine.Events;
+
+public class TutorialActivator : MonoBehaviour
+{
+    public bool once;
+    public GameObject[] goToActivate;
+    public GameObject[] goToDisable;
+    public UnityEvent onTrigger;
+
+    private void OnTriggerEnter(Collider other)
+    {
+        if (!base.enabled)
+        {
+            return;
+        }
+        if (once)
+        {
+            base.enabled = false;
+        }
+        int i = 0;
+        for (i = 0; i < goToActivate.Length; i++)
+        {
+            goToActivate[i].SetActive(true);
+        }
+        for (i = 0; i < goToDisable.Length; i++)
+        {
+            goToDisable[i].SetActive(false);
+        }
+        onTrigger.Invoke();
+    }
+}

@@ -3,7 +3,6 @@
  * shown, then resets the run statistics and saves.
  */
 using UnityEngine;
-using UnityEngine.Advertisements;
 using UnityEngine.UI;
 
 public class DeadMenu : MonoBehaviour

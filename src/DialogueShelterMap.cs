@@ -92,6 +92,8 @@ public class DialogueShelterMap : MonoBehaviour
 		this.price.text = price.ToString();
 		// When energy cannot cover the price, the run time and run button are hidden, leaving
 		// walking only; energy equal to the price still allows running.
+		this.timeRun.gameObject.SetActive(true);
+		this.btnRun.gameObject.SetActive(true);
 		if (price > Core.pis.energy)
 		{
 			this.timeRun.gameObject.SetActive(false);

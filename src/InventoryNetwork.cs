@@ -56,6 +56,8 @@ public class InventoryNetwork : Photon.MonoBehaviour
 
     public void SetBusy(bool value)
     {
+        if (PhotonNetwork.inRoom)
+            photonView.RPC("_SetBusy", PhotonTargets.Others, value);
     }
 
     [PunRPC]
@@ -66,10 +68,20 @@ public class InventoryNetwork : Photon.MonoBehaviour
 
     public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
     {
+        if (stream.isWriting)
+        {
+            stream.SendNext(Core.ToByteArray(new ListItmes(inventory.items)));
+        }
+        else
+        {
+            inventory.items = Core.FromByteArray<ListItmes>((byte[])stream.ReceiveNext()).items;
+        }
     }
 
     public void AddItem(FastItem item, bool combine = true)
     {
+        if (!PhotonNetwork.inRoom) { inventory.AddItem(item, combine); return; }
+        photonView.RPC("_AddItem", PhotonTargets.All, Core.ToByteArray(item), combine);
     }
 
     [PunRPC]
@@ -81,6 +93,8 @@ public class InventoryNetwork : Photon.MonoBehaviour
 
     public void RemoveItem(FastItem item)
     {
+        if (!PhotonNetwork.inRoom) { inventory.DeleteItem(item); return; }
+        photonView.RPC("_RemoveItem", PhotonTargets.All, Core.ToByteArray(item));
     }
 
     [PunRPC]

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using TORVORO.Localization;
-using PlayerInventory;
 
 public class MenuGame : MonoBehaviour {
 
@@ -167,6 +166,7 @@ public class MenuGame : MonoBehaviour {
 
     public void SetDialogeMessage(bool value, string message = "")
     {
+        dialogeMessage.SetMessage(value, message);
     }
     public void DisactiveDialogeMessage()
     {

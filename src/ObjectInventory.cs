@@ -119,7 +119,7 @@ public class ObjectInventory : BaseInventory, IUsable
     }
     public void  Use()
     {
-        if (Core.player.PlayerStates != PlayerState.normal)
+        if (Core.player.PlayerStates != Player.States.Defolt)
             return;
         if ((bool)GetComponent<InventoryNetwork>())
         { 

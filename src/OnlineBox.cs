@@ -18,6 +18,8 @@ public class OnlineBox : MonoBehaviour, IUsable
 
     public void Show(bool value)
     {
+        if (outline == null) return;
+        if (value != outline.enabled) outline.enabled = value;
     }
 
     private void Update()
@@ -27,9 +29,19 @@ public class OnlineBox : MonoBehaviour, IUsable
 
     public void FindPlayer()
     {
+        if (Core.player == null) return;
+        if ((Core.player.transform.position - transform.position).magnitude <= 3)
+        {
+            Core.player.AddObjects(gameObject);
+        }
+        else
+        {
+            Core.player.RemoveObjects(gameObject);
+        }
     }
 
     public void Use()
     {
+        Core.hud.ShowOnline();
     }
 }

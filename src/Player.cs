@@ -395,7 +395,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
         if (currentPos.y > 0.5f)
             transform.position = Vector3.Lerp(transform.position, new Vector3(transform.position.x, 0f, transform.position.z), speedMove * Time.deltaTime);
 
-        if (GameUI.statusHUD != GameUI.StatusHUD.GAME || GameUI.pause)
+        if (GameUI.statusHUD != GameUI.StatusHUD.hud || GameUI.pause)
         {
             AnimSetFloat("_x", 0);
             AnimSetFloat("_y", 0);

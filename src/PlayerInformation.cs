@@ -422,7 +422,7 @@ public class PlayerInformationStatic : MonoBehaviour {
         inventory.Reset();
 
         Core.pis.inventory.equipment = new FastItem[inventory.equipmentLength];
-        for(int i =0; i< 7; i++)
+        for(int i =0; i< inventory.equipmentLength; i++)
         {
             Core.pis.inventory.equipment[i] = FastItem.none;
         }

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GEN;
 
 [CreateAssetMenu(fileName = "RoomConfig", menuName = "Rooms/RoomConfig", order = 1)]
 public class RoomConfig : ScriptableObject

@@ -5,10 +5,11 @@ public class TimeManager : MonoBehaviour
 {
     public static System.DateTime DataNet = System.DateTime.MinValue;
     public static System.DateTime DataLocal = System.DateTime.MinValue;
+    public static string timeServer = "http://www.microsoft.com";
 
     public static IEnumerator GetDateTime()
     {
-        System.Net.HttpWebRequest Request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create("http://www.microsoft.com");
+        System.Net.HttpWebRequest Request = (System.Net.HttpWebRequest)System.Net.WebRequest.Create(timeServer);
         System.Net.WebResponse Response = Request.GetResponse();
 
         string _date = Response.Headers["date"];

@@ -87,7 +87,7 @@ public class WeaponManager : MonoBehaviour
     {
         if (player.typeNetwork == 1) return;
         if (player.PlayerStates == Player.States.Attack ||
-            player.PlayerStates == Player.States.Idle)
+            player.PlayerStates == Player.States.Defolt)
         {
             if (weaponObj == null)
             {

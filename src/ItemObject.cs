@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using UnityEngine;
+using TORVORO.Localization;
 
 [CreateAssetMenu(fileName = "DataItem", menuName = "Item")]
 [System.Serializable]
-public class ItemScriptableObject : ScriptableObject
+public class ItemObject : ScriptableObject
 {
     public int id;
     public string name = "Name item";
@@ -29,6 +31,43 @@ public class ItemScriptableObject : ScriptableObject
 
     public int maxWeight;
     public float armor;
+
+    public Count statusCount = new Count(100, 100);
+    public float strengthFactor = 1;
+
+    public string Name
+    {
+        get
+        {
+            return LocalizationManager.Localize(name);
+        }
+    }
+
+    public string Description
+    {
+        get
+        {
+            return LocalizationManager.Localize(info);
+        }
+    }
+
+    public float getArmor()
+    {
+        return Core.pis.armorUpAbility.GetValue(armor);
+    }
+
+    public List<SimpleDescription> GetDescription()
+    {
+        List<SimpleDescription> descriptions = new List<SimpleDescription>();
+        foreach (string line in getInfo().Split('\n'))
+        {
+            if (line.Trim() != string.Empty)
+            {
+                descriptions.Add(new SimpleDescription(null, line.Trim()));
+            }
+        }
+        return descriptions;
+    }
 
     public string getInfo()
     {

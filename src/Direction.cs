@@ -1,0 +1,8 @@
+public enum Direction
+{
+    Up,
+    Down,
+    Left,
+    Right,
+    none
+}

@@ -1,0 +1,6 @@
+public interface IUsable
+{
+    bool CombineWithOther { get; }
+    void Show(bool value);
+    void Use();
+}

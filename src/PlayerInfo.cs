@@ -1,0 +1,6 @@
+public struct PlayerInfo
+{
+    public PhotonPlayer pp;
+    public int id;
+    public Player player;
+}

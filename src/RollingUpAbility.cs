@@ -1,0 +1,23 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class RollingUpAbility : CustomAbility
+{
+    public RollingUpAbility() { }
+
+    public override void AddAbility()
+    {
+        curent++;
+    }
+
+    public float GetValue(float speed)
+    {
+        return speed + ((speed / 100) * GetProcent());
+    }
+
+    public override int GetLengtn()
+    {
+        return value.Length;
+    }
+}

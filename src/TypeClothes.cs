@@ -1,0 +1,8 @@
+public enum TypeClothes
+{
+    backpack,
+    headdress,
+    jacket,
+    pants,
+    boots
+}

@@ -1,0 +1,10 @@
+public enum TypeItem
+{
+    none,
+    weapon,
+    food,
+    health,
+    clothes,
+    coin,
+    defibrillator
+}

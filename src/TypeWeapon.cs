@@ -1,0 +1,5 @@
+public enum TypeWeapon
+{
+    melee,
+    range
+}

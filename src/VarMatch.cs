@@ -1,0 +1,4 @@
+public static class VarMatch
+{
+    public const int offline = 0;
+}

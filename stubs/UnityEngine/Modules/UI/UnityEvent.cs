@@ -1,0 +1,82 @@
+// Stands in for the Unity engine's UnityEvent and UnityAction: listeners run in order, one that throws is logged and the rest still run.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine.Events
+{
+    public delegate void UnityAction();
+
+    public delegate void UnityAction<T0>(T0 arg0);
+
+    [Serializable]
+    public class UnityEvent
+    {
+        List<UnityAction> calls = new List<UnityAction>();
+
+        public void AddListener(UnityAction call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction call)
+        {
+            calls.Remove(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
+        public void Invoke()
+        {
+            foreach (UnityAction call in calls.ToArray())
+            {
+                try
+                {
+                    call();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+    }
+
+    [Serializable]
+    public class UnityEvent<T0>
+    {
+        List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
+
+        public void AddListener(UnityAction<T0> call)
+        {
+            calls.Add(call);
+        }
+
+        public void RemoveListener(UnityAction<T0> call)
+        {
+            calls.Remove(call);
+        }
+
+        public void RemoveAllListeners()
+        {
+            calls.Clear();
+        }
+
+        public void Invoke(T0 arg0)
+        {
+            foreach (UnityAction<T0> call in calls.ToArray())
+            {
+                try
+                {
+                    call(arg0);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+            }
+        }
+    }
+}

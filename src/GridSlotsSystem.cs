@@ -71,6 +71,7 @@ public class GridSlotsSystem : MonoBehaviour
         bool f = false;
         for (int i = 0; i < items.Count; i++)
         {
+            items[i].isShop = isShop;
             if (items[i].Equals(obj))
             {
                 items[i].item.count++;
@@ -84,7 +85,6 @@ public class GridSlotsSystem : MonoBehaviour
                 f = true;
                 break;
             }
-            items[i].isShop = isShop;
         }
 
         if (f == false)

@@ -47,7 +47,7 @@ public class OnlineMenu : MonoBehaviour
 
         foreach (RoomInfo room in rooms)
         {
-            if (search.text == string.Empty || room.Name.Contains(search.text))
+            if (search.text == string.Empty || new RoomName(room.Name).name.Contains(search.text))
             {
                 RoomReceived(room);
             }

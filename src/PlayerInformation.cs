@@ -692,8 +692,7 @@ public class PlayerStatic
     }
     /// <summary>
     /// Level is assigned before GetScoreNextLevel so the threshold matches the loaded level.
-    /// Abilities are written back by position, and saved shelter flags are appended to the player's
-    /// list.
+    /// Abilities are written back by position, and saved shelter flags replace the player's list.
     /// </summary>
     public void Load(PlayerInformationStatic player)
     {
@@ -706,6 +705,7 @@ public class PlayerStatic
         player.coins = new SafeInt(coins);
         player.defibrillator = defibrillator;
         player.tutorialCompleted = tutorialCompleted;
+        player.sheltersOpened.Clear();
         foreach (bool so in sheltersOpened)
         {
             player.sheltersOpened.Add(so);

@@ -44,8 +44,8 @@ public class QuickSlot : MonoBehaviour
         if (fitem.count == 1)
         {
             //update inventory
-            Core.pis.inventory.DeleteEquipment(fitem);
             Core.pis.inventory.DeleteItem(fitem);
+            Core.pis.inventory.DeleteEquipment(fitem);
             gameObject.SetActive(false);
         }
         else

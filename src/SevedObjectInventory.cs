@@ -47,6 +47,7 @@ public class SevedObjectInventory : ObjectInventory
         }
         else
             initGenerate = true;              
+        PlayerInformationStatic.gameState.AddObjectStatic(new ObjectsStatic(this));
     }
 
     public void OnDestroy()

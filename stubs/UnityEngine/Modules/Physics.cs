@@ -137,6 +137,7 @@ namespace UnityEngine
         public Transform transform { get; internal set; }
     }
 
+    [System.Serializable]
     public struct LayerMask
     {
         public int value { get; set; }

@@ -288,7 +288,7 @@ namespace UnityEngine
             {
                 MonoBehaviour mb = startQueue.Dequeue();
                 mb.startQueued = false;
-                if (mb.destroyed || mb.started || !mb.enabledState)
+                if (mb.destroyed || mb.started || !mb.enabledState || !mb.owner.inScene)
                     continue;
                 mb.started = true;
                 Messages.Call(mb, "Start");

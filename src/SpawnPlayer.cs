@@ -44,14 +44,14 @@ public class SpawnPlayer : Photon.MonoBehaviour
         }
 
         // In offline mode, or with photonSpawn off, this client spawns. Otherwise only the master
-        // sends the index, and PhotonTargets.Others excludes the master itself.
+        // sends the index, to every client, itself included.
         if (PhotonNetwork.offlineMode || !photonSpawn)
         {
             _Spawn(index);
         }
         else if (PhotonNetwork.isMasterClient)
         {
-            photonView.RPC("_Spawn", PhotonTargets.Others, index);
+            photonView.RPC("_Spawn", PhotonTargets.All, index);
         }
     }
     [PunRPC]

@@ -138,7 +138,7 @@ public class WorldJobsTests
     }
 
     [Fact]
-    public void InARoomTheMasterSendsTheOthersTheSpawnPoint()
+    public void InARoomTheMasterSendsEveryoneTheSpawnPointItselfIncluded()
     {
         Engine.Reset(); PhotonNetwork.Reset();
         WorldKit.Start(("ShelterHome", () => WorldKit.BuildSpawn(true)));
@@ -148,9 +148,9 @@ public class WorldJobsTests
         PhotonNetwork.AddOtherPlayer("other");
         GoFromMap();
 
-        Assert.Null(Object.FindObjectOfType<Player>());
+        Assert.Equal(90f, Object.FindObjectOfType<Player>().transform.rotation.eulerAngles.y, 2);
         PhotonNetwork.SentRpc rpc = PhotonNetwork.SentRpcs.Find(r => r.methodName == "_Spawn");
-        Assert.Equal((PhotonTargets.Others, 1), (rpc.target, rpc.parameters[0]));
+        Assert.Equal((PhotonTargets.All, 1), (rpc.target, rpc.parameters[0]));
     }
 
     static WorldKit.TutorialScene OpenTutorial(params (string, System.Action)[] more)

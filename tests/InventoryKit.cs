@@ -1,3 +1,4 @@
+using static PlayerKit;
 using System;
 using System.IO;
 using System.Linq;
@@ -34,19 +35,6 @@ public static class InventoryKit
     public static AudioClip LastSound()
     {
         return Core.sound.audioSound.lastOneShot;
-    }
-
-    static GameObject Go(string name, Transform parent, bool active = true)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent);
-        go.SetActive(active);
-        return go;
-    }
-
-    static T Add<T>(string name, Transform parent, bool active = true) where T : Component
-    {
-        return Go(name, parent, active).AddComponent<T>();
     }
 
     // Gives each empty GameObject, Text, Image and InputField field of c a child of its name, but those skipped.

@@ -1,3 +1,4 @@
+using static PlayerKit;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,19 +10,6 @@ using UnityEngine.UI;
 public static class OnlineKit
 {
     public const float dt = 0.1f;
-
-    static GameObject Go(string name, Transform parent, bool active = true)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent);
-        go.SetActive(active);
-        return go;
-    }
-
-    static T Add<T>(string name, Transform parent, bool active = true) where T : Component
-    {
-        return Go(name, parent, active).AddComponent<T>();
-    }
 
     // Boot as the program does (offline), then the player and the HUD, started; the start scene
     // (Scenes[0]) builds the same when a room sends the game there.

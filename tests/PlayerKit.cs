@@ -6,7 +6,7 @@ public static class PlayerKit
 {
     public const float dt = 0.1f;
 
-    static GameObject Go(string name, Transform parent, bool active = true)
+    public static GameObject Go(string name, Transform parent, bool active = true)
     {
         GameObject go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent);

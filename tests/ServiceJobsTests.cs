@@ -1,3 +1,4 @@
+using static PlayerKit;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,19 +14,6 @@ using Xunit;
 public class ServiceJobsTests
 {
     const float dt = PlayerKit.dt;
-
-    static GameObject Go(string name, Transform parent, bool active = true)
-    {
-        GameObject go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent);
-        go.SetActive(active);
-        return go;
-    }
-
-    static T Add<T>(string name, Transform parent, bool active = true) where T : Component
-    {
-        return Go(name, parent, active).AddComponent<T>();
-    }
 
     // Boot, the player and the HUD with the panels of this issue; setup runs before the HUD starts.
     static GameUI Scene(Action<GameUI> setup = null, params int[] freeRewards)

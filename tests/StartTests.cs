@@ -16,11 +16,6 @@ public class StartTests
 {
     const float dt = 1f / 30f;
 
-    static string NewDataFolder()
-    {
-        return Path.Combine(Path.GetTempPath(), "start-" + Guid.NewGuid().ToString("N"));
-    }
-
     static int FreePort()
     {
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
@@ -60,7 +55,7 @@ public class StartTests
     public void NewPlayerBootsIntoStoreWithDefaultsThoughTheTimeServerIsDown()
     {
         Engine.Reset();
-        string log = Start(NewDataFolder(), NoServer());
+        string log = Start(SaveKit.NewDataFolder(), NoServer());
 
         Assert.Equal("Store", SceneManager.GetActiveScene().name);
         Assert.Same(Core.gameManager, UnityEngine.Object.FindObjectOfType<GameManager>());
@@ -76,7 +71,7 @@ public class StartTests
     public void ReturningPlayerBootsIntoSavedSceneWithAllRestored()
     {
         Engine.Reset();
-        string folder = NewDataFolder();
+        string folder = SaveKit.NewDataFolder();
         Start(folder, NoServer());
         FastItem knife = Core.inventory.GetFastItem(0);
         FastItem food = Core.inventory.GetFastItem(11);
@@ -107,7 +102,7 @@ public class StartTests
     public void SavedSettingsAreAppliedAtBoot()
     {
         Engine.Reset();
-        string folder = NewDataFolder();
+        string folder = SaveKit.NewDataFolder();
         Engine.DataFolder = folder;
         JsonController.ClassToJsonStringPlayerPrefs(new SettingMenu.Setting(1, 2, 0.25f, 0.75f), "Setting");
         QualitySettings.SetQualityLevel(0);
@@ -154,7 +149,7 @@ public class StartTests
         answer.Start();
         try
         {
-            Start(NewDataFolder(), "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/");
+            Start(SaveKit.NewDataFolder(), "http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/");
         }
         finally
         {

@@ -71,7 +71,7 @@ public class WorldJobsTests
     public void MapPutsThePlayerHomeAndRunsToAnOpenShelterThenEntersIt()
     {
         Engine.Reset(); PhotonNetwork.Reset(); JoystickManager.ResetAxis();
-        WorldKit.MapScene m = OpenMap(WorldKit.NewDataFolder());
+        WorldKit.MapScene m = OpenMap(SaveKit.NewDataFolder());
         PlayerMap player = m.map.playerMap;
 
         Assert.Equal((4, "AirDrop"), (m.map.maps.Count, m.map.maps[3].scene));
@@ -290,7 +290,7 @@ public class WorldJobsTests
     public void ATripUnderWayAtQuitIsResumedOrFinishedAndEnergyRefillsWhileClosed()
     {
         Engine.Reset(); PhotonNetwork.Reset(); JoystickManager.ResetAxis();
-        string folder = WorldKit.NewDataFolder();
+        string folder = SaveKit.NewDataFolder();
         WorldKit.MapScene m = OpenMap(folder);
         Core.pis.tutorialCompleted = true;
         Core.pis.energy = 40;
@@ -299,7 +299,7 @@ public class WorldJobsTests
         Engine.Run(30, dt);
         PlayerInformationStatic.SaveLocal();
         Engine.Quit();
-        string copy = Directory.CreateDirectory(WorldKit.NewDataFolder()).FullName;
+        string copy = Directory.CreateDirectory(SaveKit.NewDataFolder()).FullName;
         foreach (string file in Directory.GetFiles(folder))
             File.Copy(file, Path.Combine(copy, Path.GetFileName(file)));
 

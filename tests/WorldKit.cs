@@ -15,7 +15,7 @@ public static class WorldKit
     // The boot object as host/ builds it in a fresh engine, the time server at a closed local port.
     public static GameObject Start(params (string, Action)[] scenes)
     {
-        return Start(NewDataFolder(), scenes);
+        return Start(SaveKit.NewDataFolder(), scenes);
     }
 
     public static GameObject Start(string folder, params (string, Action)[] scenes)
@@ -33,11 +33,6 @@ public static class WorldKit
             Engine.RegisterScene(name, build);
         }
         return Boot.Build(folder);
-    }
-
-    public static string NewDataFolder()
-    {
-        return Path.Combine(Path.GetTempPath(), "world-" + Guid.NewGuid().ToString("N"));
     }
 
     // Frames until done (at most the given number); whether done.

@@ -308,6 +308,27 @@ public class InventoryJobsTests
         Assert.Equal(new[] { axe }, Shown(sm.otherSlots));
     }
 
+    [Fact]
+    public void ShopBuyWithTooFewCoinsOrNoRoomAlarmsAndTakesNothing()
+    {
+        Scene();
+        Core.pis.coins = new SafeInt(299);
+        ShopMenu sm = Shop(5);
+        FastItem pistol = sm.shopInv.items.Single();
+        SlotOf(sm.otherSlots, pistol).Click();
+        sm.infoItem.Buy();
+        Assert.Same(alarm, LastSound());
+        Assert.True(Core.pis.coins.Value == 299 && Core.pis.inventory.items.Count == 0);
+        Core.pis.coins = new SafeInt(1000);
+        Give(56);
+        Core.sound.AudioTap();
+        sm.infoItem.Buy();
+        Assert.Same(alarm, LastSound());
+        Assert.Equal(1000, Core.pis.coins.Value);
+        Assert.Equal(new[] { 56 }, Idx(Core.pis.inventory.items));
+        Assert.Equal(new[] { pistol }, Shown(sm.otherSlots));
+    }
+
     // Opens the shop at the tab and gives its entries.
     static Transform Entries(GameUI ui, int tab)
     {
@@ -477,5 +498,80 @@ public class InventoryJobsTests
         Assert.Equal("最大", am.infoAbility.infoAbility.text);
         am.infoAbility.Buy();
         Assert.Same(alarm, LastSound());
+    }
+
+    // What each ability changes, read where the game reads it: max health, a helmet's armor, its wear on a 50 hit,
+    // speed, rolling, endurance, a container's drop sum, bread spent on use (jew), a backpack's weight limit,
+    // an axe's wear and melee damage per hit, a pistol bullet's damage.
+    static float[] Effects(Player p, ObjectInventory box, SimpleZombie z, FastItem helmet, FastItem bread, FastItem backpack, FastItem pistol, FastItem axe)
+    {
+        InventoryMenu inv = Open(Core.hud);
+        SlotOf(inv.slots, bread).Click();
+        int count = bread.count;
+        Random.InitState(1);
+        inv.infoItem.Use();
+        Core.hud.CloseInventory();
+        helmet.status = 100;
+        p.DamageMessage(50, null);
+        Core.pis.inventory.UseItem(backpack, false);
+        float[] e = { Core.pis.maxHealth.Value, helmet.GetItem().getArmor(), 100 - helmet.status, p._speedMove, p._speedRolling,
+            p._rollingOffset, box.GetSum(), count - bread.count, Core.pis.inventory.maxWeigth, 0, 0, 0 };
+
+        Core.pis.inventory[0] = axe;
+        Engine.Run(1, dt);
+        axe.status = z.health = 100;
+        p.weapon.StartAnimationAttack();
+        p.weapon.weaponObj.SendMessage("OnCollisionEnter", new Collision(z.GetComponent<Collider>()));
+        p.weapon.EndAnimationAttack();
+        e[9] = 100 - axe.status;
+        e[11] = 100 - z.health;
+        Core.pis.inventory[0] = pistol;
+        Engine.Run(1, dt);
+        z.health = 100;
+        p.weapon.Shoot();
+        Object.FindObjectOfType<Bullet>().SendMessage("OnCollisionEnter", new Collision(z.GetComponent<Collider>()));
+        e[10] = 100 - z.health;
+        return e.Select(v => (float)System.Math.Round(v, 2)).ToArray();
+    }
+
+    [Fact]
+    public void EachAbilityBoughtShowsWhereItIsRead()
+    {
+        Player p = PlayerKit.Scene();
+        GameUI ui = Core.hud;
+        ItemObject gun = Core.inventory.allItems[5], blade = Core.inventory.allItems[1];
+        gun.prefab.GetComponent<RangedWeapons>().pointShot = gun.prefab.transform;
+        gun.settingWeapon.particle = Engine.Prefab("Shot", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+        gun.settingWeapon.bullet = Engine.Prefab("Bullet", typeof(Rigidbody), typeof(SphereCollider), typeof(Bullet));
+        gun.settingWeapon.bullet.GetComponent<Bullet>().mask = -1;
+        blade.prefab.GetComponent<MeleeWeapon>().mask = -1;
+        gun.settingWeapon.damage = blade.settingWeapon.damage = new Count(12, 12);
+        FastItem backpack = Give(22), helmet = Give(25);
+        Core.pis.inventory.UseItem(backpack, false);
+        Core.pis.inventory.UseItem(helmet, false);
+        FastItem bread = Give(12, 5), pistol = Give(5), axe = Give(1);
+        ObjectInventory box = Container(new Vector3(0, 0, 30), 12, 18);
+        SimpleZombie z = PlayerKit.Enemy<SimpleZombie>(new Vector3(0, 0, 40), 1000);
+        Engine.Run(2, dt);
+        Assert.Equal(new[] { 100, 8, 4, 6, 10, 10, 100, 1, 25, 3, 12, 12f }, Effects(p, box, z, helmet, bread, backpack, pistol, axe));
+
+        Core.pis.ability = new SafeInt(54);
+        ui.ShowInventory();
+        Menu().buttonHead[3].isOn = true;
+        AbilitiesMenu am = Menu().menu[3].GetComponent<AbilitiesMenu>();
+        for (int tab = 0; tab < 4; tab++)
+        {
+            am.clickType(tab);
+            Engine.Run(1, dt);
+            foreach (Ability a in am.typesGO[tab].GetComponentsInChildren<Ability>())
+            {
+                a.ClickAbility();
+                while (am.infoAbility.btnBuy.activeSelf)
+                    am.infoAbility.Buy();
+            }
+        }
+        Assert.Equal(0, Core.pis.ability.Value);
+        ui.CloseInventory();
+        Assert.Equal(new[] { 150, 10, 2.5f, 7.2f, 14, 6, 80, 0, 37, 1, 15, 15 }, Effects(p, box, z, helmet, bread, backpack, pistol, axe));
     }
 }

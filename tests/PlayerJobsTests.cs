@@ -371,4 +371,143 @@ public class PlayerJobsTests
         Engine.Frame(dt);
         Assert.True(barrel == null);
     }
+
+    [Theory]
+    [InlineData(typeof(LowRaider))]
+    [InlineData(typeof(HighRaider))]
+    [InlineData(typeof(BossRaider))]
+    public void RaiderShootsBulletsThatHurtThePlayerOnlyWhileAimed(System.Type kind)
+    {
+        Player p = PlayerKit.Scene();
+        Core.pis.health = 100;
+        Enemy raider = PlayerKit.Enemy(kind, new Vector3(0, 0, 6));
+        PlayerKit.Run(0.5f);
+        // What the attack branch sets when its cast sees the player, then the shot's animation event.
+        raider.AnimSetBool("Shoot", true);
+        raider.SendMessage("Shoot");
+        Bullet bullet = Assert.Single(Object.FindObjectsOfType<Bullet>());
+        bullet.SendMessage("OnCollisionEnter", new Collision(p.GetComponent<Collider>()));
+        Assert.Equal(88f, Core.pis.health);
+        Engine.Frame(dt);
+        raider.SendMessage("Shoot");
+        Assert.Empty(Object.FindObjectsOfType<Bullet>());
+    }
+
+    [Theory]
+    [InlineData(typeof(SpitterZombie), 1)]
+    [InlineData(typeof(SpitterBoomerZombie), 1)]
+    [InlineData(typeof(TankMutant), 1)]
+    [InlineData(typeof(BossMutant), 2)]
+    [InlineData(typeof(BossZombie), 1)]
+    public void SpraysHurtThePlayerPerParticleHitAndStopWhenTheEnemyDies(System.Type kind, int sprays)
+    {
+        Player p = PlayerKit.Scene();
+        Core.pis.health = 100;
+        Enemy enemy = PlayerKit.Enemy(kind, new Vector3(0, 0, 1.5f));
+        PlayerKit.Run(0.5f);
+        if (enemy is SpitterBoomerZombie)
+        {
+            enemy._typeAttack = 3; // the scream, chosen when its cast sees the player
+        }
+        enemy.StartAnimationAttack();
+        if (enemy is BossZombie boss)
+        {
+            // The swipe, chosen when its cast sees the player; its animation event spawns the spray.
+            GameObject swipe = Engine.Prefab("Swipe", typeof(ParticleSystem), typeof(ParticleDamage), typeof(AudioSource));
+            EnemyParticleWeapon w = swipe.AddComponent<EnemyParticleWeapon>();
+            w.particle = swipe.GetComponent<ParticleDamage>();
+            w.damage = new Count(7f, 7f);
+            boss.swimpAttack.particle = swipe;
+            boss.SendMessage("Swiping");
+        }
+        List<ParticleDamage> on = new List<ParticleDamage>(Object.FindObjectsOfType<ParticleDamage>())
+            .FindAll(d => d.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Equal(sprays, on.Count);
+        on.ForEach(d => d.SendMessage("OnParticleCollision", p.gameObject));
+        Assert.Equal(100f - 7 * sprays, Core.pis.health);
+
+        enemy.DamageMessage(100000, p);
+        Engine.Frame(dt);
+        Assert.DoesNotContain(enemy.GetComponentsInChildren<ParticleSystem>(), s => s.isPlaying);
+    }
+
+    [Fact]
+    public void BossMutantHooksThePlayerAndPullsItIn()
+    {
+        Player p = PlayerKit.Scene();
+        Core.pis.health = 100;
+        BossMutant boss = PlayerKit.Enemy<BossMutant>(new Vector3(0, 0, 6));
+        PlayerKit.Run(0.5f);
+        // The hook, chosen when its cast sees the player; its animation event throws it.
+        boss.typeAttack = 1;
+        boss.SendMessage("ThrowHook");
+        Engine.Frame(dt);
+        boss.hookWeapon.SendMessage("OnTriggerEnter", p.GetComponent<Collider>());
+        Assert.Equal(94f, Core.pis.health);
+        Assert.Equal(Player.States.Hooking, p.PlayerStates);
+        PlayerKit.Run(3);
+        Assert.Equal(Player.States.Defolt, p.PlayerStates);
+        Assert.True((boss.transform.position - p.transform.position).magnitude < 2);
+        Assert.False(boss.hookWeapon.onAttack);
+        Assert.Equal(2, boss.typeAttack); // near now: sprays
+    }
+
+    [Theory]
+    [InlineData(typeof(BoomerZombie))]
+    [InlineData(typeof(BossZombie))]
+    [InlineData(typeof(TankMutant))]
+    [InlineData(typeof(SpitterBoomerZombie))]
+    public void JumpIsChosenNearAndItsLandingHurtsThePlayerInReach(System.Type kind)
+    {
+        Player p = PlayerKit.Scene();
+        Core.pis.health = 100;
+        Enemy enemy = PlayerKit.Enemy(kind, new Vector3(0, 0, 3));
+        Enemy.ParticleSettingAttack jump = (Enemy.ParticleSettingAttack)kind.GetField("jumpAttack").GetValue(enemy);
+        jump.distanceAttack = new Count(0f, 4f);
+        jump.damage = new Count(9f, 9f);
+        jump.particle = Engine.Prefab("Dust", typeof(ParticleSystem));
+        PlayerKit.Run(2);
+        Assert.Equal(1, enemy._typeAttack);
+        if (enemy is BossZombie boss)
+        {
+            boss.SetMoveJump(0);
+            PlayerKit.Run(4);
+            Assert.InRange((boss.transform.position - p.transform.position).magnitude, 0.9f, 1.5f);
+        }
+        enemy.SendMessage("JumpAttack");
+        Assert.Equal(91f, Core.pis.health);
+        p.transform.position = new Vector3(0, 0, -20);
+        enemy.SendMessage("JumpAttack");
+        Assert.Equal(91f, Core.pis.health);
+    }
+
+    [Fact]
+    public void DeadEnemyInARoomLeftAndReenteredLeavesALootBagOrNothingWhenEmpty()
+    {
+        Player p = PlayerKit.Scene();
+        foreach (string bag in new[] { "Loot/Loot_Bag_1", "Loot/Loot_Bag_2" })
+        {
+            Engine.RegisterPrefab(bag, new GameObject("Bag", typeof(Outline), typeof(ObjectInventory)));
+        }
+        ProceduralRoom room = new GameObject("Room").AddComponent<ProceduralRoom>();
+        room.isOpened = true;
+        room.GenerateEnemyinActive();
+        SimpleZombie full = PlayerKit.Enemy<SimpleZombie>(new Vector3(0, 0, 30));
+        SimpleZombie empty = PlayerKit.Enemy<SimpleZombie>(new Vector3(9, 0, 30));
+        empty.GetComponent<ObjectInventory>().items.Clear();
+        foreach (Enemy e in new Enemy[] { full, empty })
+        {
+            room.SendMessage("OnTriggerEnter", e.GetComponent<Collider>());
+            e.DamageMessage(100000, p);
+        }
+        Assert.Empty(room.enemyOnRoom);
+        // The player goes two rooms away and back: the floor hides the room, then shows it.
+        room.gameObject.SetActive(false);
+        room.gameObject.SetActive(true);
+        Engine.Frame(dt);
+        Assert.True(full == null && empty == null);
+        ObjectInventory loot = Assert.Single(room.GetComponentsInChildren<ObjectInventory>());
+        Assert.Equal(new Vector3(0, 0, 30), loot.transform.position);
+        Assert.Equal(11, Assert.Single(loot.items).index);
+    }
 }

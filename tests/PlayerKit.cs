@@ -129,7 +129,7 @@ public static class PlayerKit
         return p;
     }
 
-    // An enemy as its prefab holds it: a melee trigger weapon for each attack (a raider's too), a boss mutant's spray and hook.
+    // An enemy as its prefab holds it: a weapon for each attack, a raider's gun, a boss mutant's spray and hook.
     public static T Enemy<T>(Vector3 position, float maxHealth = 100) where T : Enemy
     {
         return (T)Enemy(typeof(T), position, maxHealth);
@@ -157,28 +157,49 @@ public static class PlayerKit
         {
             if (f.FieldType == typeof(Enemy.AttackSetting))
             {
-                f.SetValue(e, new Enemy.AttackSetting(e, new[] { Hand(go.transform) }, new Count(0f, 2f)));
+                // A spitter's scream, a mutant's spray: particles; the rest: melee triggers.
+                bool spits = f.Name == "spray" || f.Name == "screemAttack" || f.Name == "spitterAttack" || e is SpitterZombie;
+                GameObject weapon = spits ? Spray(go.transform).gameObject : Hand(go.transform);
+                f.SetValue(e, new Enemy.AttackSetting(e, new[] { weapon }, new Count(0f, 2f)));
             }
         }
         if (e is SimpleRaider raider)
         {
-            raider.weapons = new[] { Hand(go.transform) };
-            raider.weapons[0].GetComponent<EnemyRangeWeapon>().idWeapon = 5;
+            // A raider's gun shoots bullets of 12.
+            GameObject gun = new GameObject("Gun", typeof(AudioSource));
+            gun.transform.SetParent(go.transform);
+            EnemyDistanceWeapon w = gun.AddComponent<EnemyDistanceWeapon>();
+            w.idWeapon = 5;
+            w.pointShot = gun.transform;
+            w.weaponSetting.damage = new Count(12f, 12f);
+            w.weaponSetting.particle = Engine.Prefab("Shot", typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+            w.weaponSetting.bullet = Engine.Prefab("Bullet", typeof(Rigidbody), typeof(SphereCollider), typeof(Bullet));
+            w.weaponSetting.bullet.GetComponent<Bullet>().mask = -1;
+            raider.weapons = new[] { gun };
         }
         if (e is BossMutant boss)
         {
-            GameObject spray = new GameObject("Spray", typeof(ParticleSystem), typeof(ParticleDamage), typeof(AudioSource));
-            spray.transform.SetParent(go.transform);
-            boss.spray = spray.AddComponent<EnemyParticleWeapon>();
-            boss.spray.particle = spray.GetComponent<ParticleDamage>();
+            boss.spray = Spray(go.transform);
             GameObject hook = new GameObject("Hook", typeof(LineRenderer), typeof(BoxCollider));
             hook.transform.SetParent(go.transform);
             boss.hookWeapon = hook.AddComponent<HookWeapon>();
             boss.hookWeapon.hand = go.transform;
             boss.hookWeapon.distanceAttack = new Count(3f, 8f);
+            boss.hookWeapon.damage = new Count(6f, 6f);
         }
         go.SetActive(true);
         return e;
+    }
+
+    // Particles of 7 a hit.
+    static EnemyParticleWeapon Spray(Transform parent)
+    {
+        GameObject spray = new GameObject("Spray", typeof(ParticleSystem), typeof(ParticleDamage), typeof(AudioSource));
+        spray.transform.SetParent(parent);
+        EnemyParticleWeapon w = spray.AddComponent<EnemyParticleWeapon>();
+        w.particle = spray.GetComponent<ParticleDamage>();
+        w.damage = new Count(7f, 7f);
+        return w;
     }
 
     static GameObject Hand(Transform parent)

@@ -315,6 +315,8 @@ public class OnlineJobsTests
         ObjectInventory boxA = InventoryKit.Container(Vector3.back * 20);
         ObjectInventory boxB = InventoryKit.Container(Vector3.back * 30);
         boxA.gameObject.AddComponent<PhotonView>();
+        boxB.gameObject.AddComponent<PhotonView>().ownerId = bob.ID;
+        b.GetComponent<PhotonView>().ownerId = bob.ID;
         InventoryNetwork netA = boxA.gameObject.AddComponent<InventoryNetwork>();
         InventoryNetwork netB = boxB.gameObject.AddComponent<InventoryNetwork>();
         GameObject ra = new GameObject("BodyA", typeof(Rigidbody), typeof(PhotonView), typeof(RigidbodyNetwork));

@@ -118,24 +118,20 @@ public static class OnlineKit
         return other;
     }
 
-    // What a networked component writes on its owner's client, and reading that on another, as PUN
-    // carries it each tick.
+    // What a view wrote at this client's next send tick, and that packet read by another player's copy, as PUN
+    // carries it.
     public static object[] Write(Component c)
     {
-        PhotonStream s = new PhotonStream(true, null);
-        Serialize(c, s);
-        return s.ToArray();
+        PhotonView view = c.GetComponent<PhotonView>();
+        PhotonNetwork.SentPackets.Clear();
+        Engine.Frame(dt);
+        return PhotonNetwork.SentPackets.Find(p => p.view == view).data;
     }
 
     public static void Read(Component c, object[] data)
     {
-        Serialize(c, new PhotonStream(false, data));
-    }
-
-    static void Serialize(Component c, PhotonStream s)
-    {
-        c.GetType().GetMethod("OnPhotonSerializeView").Invoke(c,
-            new object[] { s, new PhotonMessageInfo(null, 0, c.GetComponent<PhotonView>()) });
+        PhotonView view = c.GetComponent<PhotonView>();
+        view.ReceivePacket(data, view.owner);
     }
 
     public static PlayerInfo Info(PhotonPlayer pp)

@@ -276,6 +276,8 @@ public class PlayerJobsTests
         Assert.Equal(FastItem.none, Core.pis.inventory.equipment[0]);
         Assert.True(p.weapon.weaponObj == null);
         Assert.Equal(1, GameUI.messageBox.container.childCount);
+        PlayerKit.Run(3.5f);
+        Assert.Equal(0, GameUI.messageBox.container.childCount);
     }
 
     [Fact]
@@ -381,13 +383,16 @@ public class PlayerJobsTests
         Player p = PlayerKit.Scene();
         Core.pis.health = 100;
         Enemy raider = PlayerKit.Enemy(kind, new Vector3(0, 0, 6));
+        raider.layerMask = -1;
         PlayerKit.Run(0.5f);
-        // What the attack branch sets when its cast sees the player, then the shot's animation event.
-        raider.AnimSetBool("Shoot", true);
+        // Its cast sees the player: it aims; then the shot's animation event.
+        Assert.True(raider.anim.GetBool("Shoot"));
         raider.SendMessage("Shoot");
         Bullet bullet = Assert.Single(Object.FindObjectsOfType<Bullet>());
         bullet.SendMessage("OnCollisionEnter", new Collision(p.GetComponent<Collider>()));
         Assert.Equal(88f, Core.pis.health);
+        // A crate between them: it no longer sees the player and lowers its gun.
+        new GameObject("Crate", typeof(BoxCollider)).transform.position = new Vector3(0, 1, 3);
         Engine.Frame(dt);
         raider.SendMessage("Shoot");
         Assert.Empty(Object.FindObjectsOfType<Bullet>());
@@ -404,11 +409,14 @@ public class PlayerJobsTests
         Player p = PlayerKit.Scene();
         Core.pis.health = 100;
         Enemy enemy = PlayerKit.Enemy(kind, new Vector3(0, 0, 1.5f));
-        PlayerKit.Run(0.5f);
         if (enemy is SpitterBoomerZombie)
         {
-            enemy._typeAttack = 3; // the scream, chosen when its cast sees the player
+            // Facing the player beyond its punch: it screams when its cast sees him.
+            enemy.layerMask = -1;
+            enemy.transform.rotation = Quaternion.Euler(0, 180, 0);
+            enemy.defoltWeapon.distanceAttack = new Count(0f, 1f);
         }
+        PlayerKit.Run(0.5f);
         enemy.StartAnimationAttack();
         if (enemy is BossZombie boss)
         {
@@ -437,9 +445,10 @@ public class PlayerJobsTests
         Player p = PlayerKit.Scene();
         Core.pis.health = 100;
         BossMutant boss = PlayerKit.Enemy<BossMutant>(new Vector3(0, 0, 6));
+        boss.layerMask = -1;
         PlayerKit.Run(0.5f);
         // The hook, chosen when its cast sees the player; its animation event throws it.
-        boss.typeAttack = 1;
+        Assert.Equal(1, boss.typeAttack);
         boss.SendMessage("ThrowHook");
         Engine.Frame(dt);
         boss.hookWeapon.SendMessage("OnTriggerEnter", p.GetComponent<Collider>());
@@ -449,7 +458,7 @@ public class PlayerJobsTests
         Assert.Equal(Player.States.Defolt, p.PlayerStates);
         Assert.True((boss.transform.position - p.transform.position).magnitude < 2);
         Assert.False(boss.hookWeapon.onAttack);
-        Assert.Equal(2, boss.typeAttack); // near now: sprays
+        Assert.Equal(3, boss.typeAttack); // near and seen now: swipes
     }
 
     [Theory]
@@ -466,6 +475,8 @@ public class PlayerJobsTests
         jump.distanceAttack = new Count(0f, 4f);
         jump.damage = new Count(9f, 9f);
         jump.particle = Engine.Prefab("Dust", typeof(ParticleSystem));
+        // A crate between them hides the player from the enemy's cast.
+        new GameObject("Crate", typeof(BoxCollider)).transform.position = new Vector3(0, 0, 1);
         PlayerKit.Run(2);
         Assert.Equal(1, enemy._typeAttack);
         if (enemy is BossZombie boss)

@@ -48,6 +48,7 @@ public class ServerSettings
 /// PhotonHandler's Update, to the GameObjects in SendMonoMessageTargets or, while that is null, to every
 /// live MonoBehaviour's GameObject.
 /// Disconnect in offline mode is the exception: OnDisconnectedFromPhoton is raised at once, as PUN does.
+/// In an online room, every 1/sendRateOnSerialize s, the views this client owns are written (SentPackets).
 /// </summary>
 public static class PhotonNetwork
 {
@@ -70,6 +71,19 @@ public static class PhotonNetwork
         }
     }
 
+    /// <summary>What a view this client owns wrote in an online room at one send tick.</summary>
+    public class SentPacket
+    {
+        public PhotonView view;
+        public object[] data;
+
+        public SentPacket(PhotonView view, object[] data)
+        {
+            this.view = view;
+            this.data = data;
+        }
+    }
+
     class PendingCallback
     {
         public int frame;
@@ -85,6 +99,9 @@ public static class PhotonNetwork
     /// <summary>Every RPC sent in an online room whose targets include other clients, in order.</summary>
     public static List<SentRpc> SentRpcs = new List<SentRpc>();
 
+    /// <summary>Every packet written in an online room, in order.</summary>
+    public static List<SentPacket> SentPackets = new List<SentPacket>();
+
     static bool offline;
     static ClientState state = ClientState.PeerCreated;
     static Room currentRoom;
@@ -93,6 +110,7 @@ public static class PhotonNetwork
     static int lastViewId;
     static List<PendingCallback> pending = new List<PendingCallback>();
     static PhotonHandler handler;
+    static float nextSerialize;
 
     static bool onMaster
     {
@@ -435,6 +453,8 @@ public static class PhotonNetwork
         localPlayer = new PhotonPlayer(true, -1, string.Empty);
         serverRooms.Clear();
         SentRpcs.Clear();
+        SentPackets.Clear();
+        nextSerialize = 0;
         pending.Clear();
         SendMonoMessageTargets = null;
         automaticallySyncScene = false;
@@ -517,6 +537,24 @@ public static class PhotonNetwork
         }
     }
 
+    /// <summary>
+    /// In an online room, once every 1/sendRateOnSerialize s, writes each view this client owns through its
+    /// components' OnPhotonSerializeView and keeps what they wrote (PhotonHandler calls it each frame).
+    /// </summary>
+    internal static void RunViewUpdate()
+    {
+        if (!inRoom || offline || Time.time < nextSerialize) { return; }
+        nextSerialize = Time.time + 1f / sendRateOnSerialize;
+        foreach (PhotonView view in UnityEngine.Object.FindObjectsOfType<PhotonView>())
+        {
+            if (!view.isMine) { continue; }
+            PhotonStream stream = new PhotonStream(true, null);
+            view.Serialize(stream, localPlayer);
+            object[] data = stream.ToArray();
+            if (data.Length > 0) { SentPackets.Add(new SentPacket(view, data)); }
+        }
+    }
+
     /// <summary>Calls the method of that name on every component of the target GameObjects that has one.</summary>
     static void SendMonoMessage(string methodName, params object[] args)
     {
@@ -565,11 +603,12 @@ public static class PhotonNetwork
     }
 }
 
-/// <summary>Delivers PhotonNetwork's queued callbacks each frame.</summary>
+/// <summary>Delivers PhotonNetwork's queued callbacks and writes the views each frame.</summary>
 public class PhotonHandler : UnityEngine.MonoBehaviour
 {
     void Update()
     {
         PhotonNetwork.DispatchPending();
+        PhotonNetwork.RunViewUpdate();
     }
 }

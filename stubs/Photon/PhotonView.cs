@@ -117,4 +117,36 @@ public class PhotonView : UnityEngine.MonoBehaviour
             Debug.LogError("PhotonView with ID " + viewID + " has no [PunRPC] method " + methodName + " taking " + parameters.Length + " parameters");
         }
     }
+
+    /// <summary>
+    /// A packet arriving from the view's owner (tests use it for what another player's client wrote): read
+    /// through the components' OnPhotonSerializeView when this client doesn't own the view.
+    /// </summary>
+    public void ReceivePacket(object[] data, PhotonPlayer sender)
+    {
+        if (isMine)
+        {
+            Debug.LogError("PhotonView with ID " + viewID + " is this client's own: it reads no packet");
+            return;
+        }
+        Serialize(new PhotonStream(false, data), sender);
+    }
+
+    internal void Serialize(PhotonStream stream, PhotonPlayer sender)
+    {
+        object[] args = { stream, new PhotonMessageInfo(sender, Time.time, this) };
+        foreach (UnityEngine.MonoBehaviour mb in GetComponents<UnityEngine.MonoBehaviour>())
+        {
+            MethodInfo method = mb.GetType().GetMethod("OnPhotonSerializeView", new[] { typeof(PhotonStream), typeof(PhotonMessageInfo) });
+            if (method == null) { continue; }
+            try
+            {
+                method.Invoke(mb, args);
+            }
+            catch (TargetInvocationException e)
+            {
+                ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+            }
+        }
+    }
 }

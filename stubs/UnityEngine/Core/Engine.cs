@@ -362,7 +362,7 @@ namespace UnityEngine
                 }
                 Transform t = go.transform;
                 if (t.parentTransform != null)
-                    t.parentTransform.childList.Remove(t);
+                    t.parentTransform.childList.RemoveAll(c => ReferenceEquals(c, t));
                 t.parentTransform = null;
                 return;
             }

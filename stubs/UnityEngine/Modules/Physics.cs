@@ -1,4 +1,5 @@
-// Stands in for the Unity engine's physics: bodies move by their velocity, colliders keep their settings; nothing collides or is hit.
+// Stands in for the Unity engine's physics: bodies move by their velocity, colliders keep their settings and are hit
+// by casts as their bounds; nothing collides.
 namespace UnityEngine
 {
     public enum ForceMode
@@ -134,6 +135,9 @@ namespace UnityEngine
 
     public struct RaycastHit
     {
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Collider collider { get; internal set; }
         public Transform transform { get; internal set; }
     }
 
@@ -155,31 +159,104 @@ namespace UnityEngine
         }
     }
 
-    // No collision world is here: every cast hits nothing.
+    // Casts test the enabled colliders of active objects, each as its bounds (an axis-aligned box; no rotation), and
+    // answer the nearest hit. As in Unity, a collider the cast starts inside is not hit.
     public static class Physics
     {
+        public const int DefaultRaycastLayers = ~(1 << 2);
+
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Cast(origin, 0, direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Cast(origin, 0, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
         }
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo)
         {
-            hitInfo = new RaycastHit();
-            return false;
+            return Cast(origin, radius, direction, out hitInfo, float.PositiveInfinity, DefaultRaycastLayers);
         }
 
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
+            return Cast(origin, radius, direction, out hitInfo, maxDistance, layerMask);
+        }
+
+        static bool Cast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
+        {
             hitInfo = new RaycastHit();
-            return false;
+            Vector3 dir = direction.normalized;
+            if (dir == Vector3.zero)
+                return false;
+            bool found = false;
+            foreach (Collider c in Object.FindObjectsOfType<Collider>())
+            {
+                Vector3 center, half;
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0 || !Bounds(c, radius, out center, out half))
+                    continue;
+                float distance;
+                if (Enter(origin - center, dir, half, out distance) && distance <= maxDistance && (!found || distance < hitInfo.distance))
+                {
+                    found = true;
+                    hitInfo = new RaycastHit { point = origin + dir * distance, distance = distance, collider = c, transform = c.transform };
+                }
+            }
+            return found;
+        }
+
+        // The collider's world bounds, widened by the cast's radius.
+        static bool Bounds(Collider c, float radius, out Vector3 center, out Vector3 half)
+        {
+            Vector3 scale = c.transform.lossyScale;
+            scale = new Vector3(Mathf.Abs(scale.x), Mathf.Abs(scale.y), Mathf.Abs(scale.z));
+            float widest = Mathf.Max(scale.x, scale.y, scale.z);
+            center = Vector3.zero;
+            half = Vector3.zero;
+            if (c is BoxCollider box)
+            {
+                center = box.center;
+                half = Vector3.Scale(box.size, scale) / 2;
+            }
+            else if (c is SphereCollider sphere)
+            {
+                center = sphere.center;
+                half = Vector3.one * sphere.radius * widest;
+            }
+            else if (c is CapsuleCollider capsule)
+            {
+                center = capsule.center;
+                float r = capsule.radius * Mathf.Max(scale.x, scale.z);
+                half = new Vector3(r, Mathf.Max(capsule.height * scale.y / 2, r), r);
+            }
+            else
+                return false;
+            center = c.transform.TransformPoint(center);
+            half += Vector3.one * radius;
+            return true;
+        }
+
+        // Where a ray from 'from' (relative to the box's centre) enters the box; false when it starts inside or misses.
+        static bool Enter(Vector3 from, Vector3 dir, Vector3 half, out float distance)
+        {
+            float[] f = { from.x, from.y, from.z }, d = { dir.x, dir.y, dir.z }, h = { half.x, half.y, half.z };
+            float near = float.NegativeInfinity, far = float.PositiveInfinity;
+            for (int i = 0; i < 3; i++)
+            {
+                if (d[i] == 0)
+                {
+                    if (Mathf.Abs(f[i]) > h[i])
+                        near = float.PositiveInfinity;
+                    continue;
+                }
+                float a = (-h[i] - f[i]) / d[i], b = (h[i] - f[i]) / d[i];
+                near = Mathf.Max(near, Mathf.Min(a, b));
+                far = Mathf.Min(far, Mathf.Max(a, b));
+            }
+            distance = near;
+            return near > 0 && near <= far;
         }
     }
 }

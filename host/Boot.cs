@@ -45,6 +45,9 @@ public static class Boot
         SoundManager sound = boot.GetComponent<SoundManager>();
         sound.audioMusic = Child(boot, "Music").AddComponent<AudioSource>();
         sound.audioSound = Child(boot, "Sound").AddComponent<AudioSource>();
+        // The sources start at the volumes the SoundManager holds, as the prefab's do.
+        sound.audioMusic.volume = sound._music;
+        sound.audioSound.volume = sound._sound;
 
         List<string> scenes = new List<string>() { "Boot" };
         scenes.AddRange(boot.GetComponent<GameManager>().Scenes);

@@ -20,7 +20,7 @@ public class DamageParticles : MonoBehaviour
         ps.GetCollisionEvents(other, enter);
         if (other.tag == "Player")
         {
-            other.transform.gameObject.SendMessage("DamageMessage", damage.GetCount());
+            other.GetComponent<IDamage>().DamageMessage(damage.GetCount(), null);
         }
     }
 }

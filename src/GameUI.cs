@@ -233,6 +233,7 @@ public class GameUI : MonoBehaviour
             endTutorial = true;
             Core.pis.tutorialCompleted = true;
             Core.gameManager.GoStart();
+            Core.social.SaveData();
             Core.pis.Reset();
             Core.pis.NewGame();
         }
@@ -551,6 +552,7 @@ public class GameUI : MonoBehaviour
             endTutorial = true;
             Core.pis.tutorialCompleted = true;
             Core.gameManager.GoStart();
+            Core.social.SaveData();
         }
         else
         {

@@ -145,8 +145,8 @@ public class PlayerInformationStatic : MonoBehaviour {
 
     #region укрытия
     /// <summary>
-    /// Unknown names are ignored. An existing slot is overwritten; otherwise the value is appended
-    /// to the list.
+    /// Unknown names are ignored. The value lands at the shelter's own index; the list is filled with
+    /// false up to it.
     /// </summary>
     public void SetDictionaryShelters(string name, bool value)
     {//when we open the shelter
@@ -155,13 +155,11 @@ public class PlayerInformationStatic : MonoBehaviour {
         {
             return;
         }
-        if(sheltersOpened.Count > index)
+        while (sheltersOpened.Count <= index)
         {
-            sheltersOpened[index] = value;
-        }else
-        {
-            sheltersOpened.Add(value);
+            sheltersOpened.Add(false);
         }
+        sheltersOpened[index] = value;
     }
     private int GetIndex(string name)
     {

@@ -1,7 +1,7 @@
 /*
  * A thing the player uses to watch TV: using it opens the HUD's watch-TV menu, whose button plays
  * a rewarded video through the ads SDK; the video's reward is onRevarded. While the player stands
- * in its trigger, it registers itself with the local player as a usable object.
+ * in its trigger, it registers itself with the local player as a usable object, outlined when chosen.
  */
 using UnityEngine;
 using UnityEngine.Events;
@@ -10,9 +10,18 @@ public class RevardedVideo : MonoBehaviour, IUsable
 {
     public UnityEvent onRevarded;
     public bool CombineWithOther { get; set; }
+    Outline outline;
+
+    public void Start()
+    {
+        outline = GetComponent<Outline>();
+        outline.enabled = false;
+    }
 
     public void Show(bool value)
     {
+        if (outline == null) return;
+        if (value != outline.enabled) outline.enabled = value;
     }
 
     public void Use()

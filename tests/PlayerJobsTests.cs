@@ -326,12 +326,6 @@ public class PlayerJobsTests
         Assert.Same(p.transform, enemy.target);
         Assert.True(enemy.transform.position.z < 4);
 
-        // Bosses fall in story order: the shelters before this one are open.
-        string[] order = { "shelter236", "shelter334", "shelter489" };
-        for (int i = 0; boss != null && order[i] != boss; i++)
-        {
-            Core.pis.SetDictionaryShelters(order[i], true);
-        }
         enemy.DamageMessage(100000, p);
         p.transform.position = enemy.transform.position + Vector3.back;
         Engine.Frame(dt);
@@ -344,7 +338,9 @@ public class PlayerJobsTests
         Assert.Equal(boss != null, Core.hud.ExitBunkerBtn.activeSelf);
         if (boss != null)
         {
-            Assert.True(Core.pis.GetDictionaryShelters(boss));
+            // On a fresh save, the won shelter alone opens.
+            string[] shelters = { "shelter236", "shelter334", "shelter489" };
+            Assert.All(shelters, s => Assert.Equal(s == boss, Core.pis.GetDictionaryShelters(s)));
             Assert.Contains(new KeyValuePair<string, double>("ACHIEVEMENT_ID_" + kind.Name.ToUpper().Insert(4, "_"), 100), PlayGamesPlatform.AchievementReports);
         }
     }
@@ -437,6 +433,18 @@ public class PlayerJobsTests
         enemy.DamageMessage(100000, p);
         Engine.Frame(dt);
         Assert.DoesNotContain(enemy.GetComponentsInChildren<ParticleSystem>(), s => s.isPlaying);
+    }
+
+    [Fact]
+    public void DamageParticlesHurtThePlayerTheyHit()
+    {
+        Player p = PlayerKit.Scene();
+        Core.pis.health = 100;
+        DamageParticles spit = new GameObject("Spit", typeof(ParticleSystem)).AddComponent<DamageParticles>();
+        spit.damage = new Count(7f, 7f);
+        Engine.Frame(dt);
+        spit.SendMessage("OnParticleCollision", p.gameObject);
+        Assert.Equal(93f, Core.pis.health);
     }
 
     [Fact]

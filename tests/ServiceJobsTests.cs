@@ -195,15 +195,19 @@ public class ServiceJobsTests
     }
 
     [Fact]
-    public void WatchTvIsUsedWithAnInterstitialThenItsButtonPlaysTheVideoAndCloses()
+    public void WatchTvIsOutlinedUsedWithAnInterstitialThenItsButtonPlaysTheVideoAndCloses()
     {
         GameUI ui = Scene();
         RevardedVideo tv = Add<RevardedVideo>("TV", null);
         tv.gameObject.AddComponent<BoxCollider>();
+        tv.gameObject.AddComponent<Outline>();
         int rewarded = 0;
         tv.onRevarded.AddListener(() => rewarded++);
+        Engine.Frame(dt);
+        Assert.False(tv.GetComponent<Outline>().enabled);
         tv.SendMessage("OnTriggerEnter", Core.player.GetComponent<Collider>());
         Engine.Frame(dt);
+        Assert.True(tv.GetComponent<Outline>().enabled);
 
         Assert.Contains("interstitial", Logged(() => InventoryKit.Press("Use")));
         Assert.True(ui.watchTV.activeSelf);

@@ -63,6 +63,8 @@ public class StartTests
         Assert.Equal(0, Core.pis.coins.Value);
         Assert.StartsWith("Player", Core.pis.nickName);
         Assert.False(Core.pis.tutorialCompleted);
+        Assert.Equal(0.5f, Core.sound.audioMusic.volume);
+        Assert.Equal(1f, Core.sound.audioSound.volume);
         Assert.Contains("[Exception] System.Net.WebException", log);
         Assert.Equal(DateTime.MinValue, TimeManager.DataNet);
     }

@@ -261,6 +261,11 @@ public class WorldJobsTests
         Assert.Equal(("Ann", false, true), (Core.pis.nickName, h.InputName.activeSelf, h.EndTutorial.activeSelf));
         h.EndTutorialOk();
         Assert.False(GameUI.endTutorial);
+
+        // Leaving by the exit was saved: started again, the game resumes in the shelter.
+        WorldKit.Start(Engine.DataFolder, ("ShelterHome", () => WorldKit.Hud()));
+        Assert.True(WorldKit.InScene("ShelterHome"));
+        Assert.True(Core.pis.tutorialCompleted);
     }
 
     [Fact]

@@ -163,7 +163,7 @@ namespace UnityEngine
     // answer the nearest hit. As in Unity, a collider the cast starts inside is not hit.
     public static class Physics
     {
-        public const int DefaultRaycastLayers = ~(1 << 2);
+        const int DefaultRaycastLayers = ~(1 << 2); // all but Ignore Raycast, as Unity casts without a mask
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
         {

@@ -17,11 +17,6 @@ public class HealthUpAbility : CustomAbility
         return (int)(health + ((health / 100) * GetProcent()));
     }
 
-    public override int GetLengtn()
-    {
-        return value.Length;
-    }
-
     /// <summary>
     /// The player's max health is kept, not read through GetValue, so each level change sets it
     /// from the new game's 100.

@@ -6,18 +6,8 @@ public class RollingUpAbility : CustomAbility
 {
     public RollingUpAbility() { }
 
-    public override void AddAbility()
-    {
-        curent++;
-    }
-
     public float GetValue(float speed)
     {
         return speed + ((speed / 100) * GetProcent());
-    }
-
-    public override int GetLengtn()
-    {
-        return value.Length;
     }
 }

@@ -6,18 +6,8 @@ public class SpeedUpAbility : CustomAbility
 {
     public SpeedUpAbility() { }
 
-    public override void AddAbility()
-    {
-        curent++;
-    }
-
     public float GetValue(float speed)
     {
         return speed + ((speed / 100) * GetProcent());
-    }
-
-    public override int GetLengtn()
-    {
-        return value.Length;
     }
 }

@@ -233,7 +233,6 @@ public class GameUI : MonoBehaviour
             endTutorial = true;
             Core.pis.tutorialCompleted = true;
             Core.gameManager.GoStart();
-            Core.social.SaveData();
             Core.pis.Reset();
             Core.pis.NewGame();
         }
@@ -552,7 +551,6 @@ public class GameUI : MonoBehaviour
             endTutorial = true;
             Core.pis.tutorialCompleted = true;
             Core.gameManager.GoStart();
-            Core.social.SaveData();
         }
         else
         {

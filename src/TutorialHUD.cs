@@ -78,6 +78,7 @@ public class TutorialHUD : MonoBehaviour
         Core.sound.AudioTap();
         InputName.SetActive(false);
         Core.pis.nickName = nik.text;
+        Core.social.SaveData();
         EndTutorial.SetActive(true);
     }
 

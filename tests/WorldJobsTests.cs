@@ -265,7 +265,7 @@ public class WorldJobsTests
         // Leaving by the exit was saved: started again, the game resumes in the shelter.
         WorldKit.Start(Engine.DataFolder, ("ShelterHome", () => WorldKit.Hud()));
         Assert.True(WorldKit.InScene("ShelterHome"));
-        Assert.True(Core.pis.tutorialCompleted);
+        Assert.Equal((true, "Ann"), (Core.pis.tutorialCompleted, Core.pis.nickName));
     }
 
     [Fact]
@@ -295,14 +295,21 @@ public class WorldJobsTests
     public void ATripUnderWayAtQuitIsResumedOrFinishedAndEnergyRefillsWhileClosed()
     {
         Engine.Reset(); PhotonNetwork.Reset(); JoystickManager.ResetAxis();
-        string folder = SaveKit.NewDataFolder();
-        WorldKit.MapScene m = OpenMap(folder);
-        Core.pis.tutorialCompleted = true;
+        // A new player's only save is the tutorial's end, made before the map is opened.
+        WorldKit.TutorialScene t = OpenTutorial(("ShelterHome", () => WorldKit.Hud()), ("Map", WorldKit.BuildMap));
+        string folder = Engine.DataFolder;
         Core.pis.energy = 40;
+        t.hud.ExitBunker();
+        Engine.Frame(dt);
+        Core.hud.tutorialHUD.nik.text = "Marta";
+        Core.hud.tutorialHUD.InputNamelOk();
+        Core.gameManager.GoToScene("Map");
+        Assert.True(WorldKit.InScene("Map"));
+        Engine.Frame(dt);
+        WorldKit.MapScene m = WorldKit.map;
         m.near.SendMessage("OnMouseDown");
         m.dialogue.Go();
         Engine.Run(30, dt);
-        PlayerInformationStatic.SaveLocal();
         Engine.Quit();
         string copy = Directory.CreateDirectory(SaveKit.NewDataFolder()).FullName;
         foreach (string file in Directory.GetFiles(folder))
@@ -311,7 +318,7 @@ public class WorldJobsTests
         m = Restart(folder, 10);
         Assert.True(m.map.playerMap.running);
         Assert.InRange(m.map.timeMove.TimeOfSeconds(), 3, 6);
-        Assert.InRange(Core.pis.energy, 46.4f, 47.3f);
+        Assert.InRange(Core.pis.energy, 44.9f, 45.8f);
         Assert.False(WorldKit.Until(() => !m.map.playerMap.running, 20));
         Assert.True(WorldKit.Until(() => !m.map.playerMap.running, 50));
         Assert.Equal("Shelter256", Core.pis.currentScene);
@@ -320,12 +327,14 @@ public class WorldJobsTests
         Assert.Equal((false, "Shelter256", m.near, 100f), (m.map.playerMap.running, Core.pis.currentScene, m.map.playerMap.currentMap, Core.pis.energy));
     }
 
-    // The next start, as if the game had been closed the given seconds before.
+    // The next start, as if the game had been closed the given seconds before, and the map opened from the shelter.
     static WorldKit.MapScene Restart(string folder, int secondsClosed)
     {
-        WorldKit.Start(folder, ("Map", WorldKit.BuildMap));
+        WorldKit.Start(folder, ("ShelterHome", () => WorldKit.Hud()), ("Map", WorldKit.BuildMap));
         System.DateTime exit = System.DateTime.Parse(PlayerPrefs.GetString("TimeNowExit"));
         PlayerPrefs.SetString("TimeNowExit", exit.AddSeconds(-secondsClosed).ToString());
+        Assert.True(WorldKit.InScene("ShelterHome"));
+        Core.gameManager.GoToScene("Map");
         Assert.True(WorldKit.InScene("Map"));
         Engine.Frame(dt);
         return WorldKit.map;

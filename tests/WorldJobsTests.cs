@@ -189,6 +189,7 @@ public class WorldJobsTests
         t.hud.tutorialHUD.MaraudingOk();
 
         t.player.transform.position = new Vector3(0, 0, 37);
+        t.boss.transform.rotation = Quaternion.identity; // facing away: its ray misses the player, so it jumps
         t.bossRoom.SendMessage("OnTriggerEnter", body);
         Assert.True(WorldKit.Until(() => t.boss._typeAttack == (int)TurotialBoss.TypeAttack.jump, 30));
         health = Core.pis.health;

@@ -39,12 +39,14 @@ public class AdvancedMergeMesh : MonoBehaviour
 
 	public void AdvancedMerge(bool destroyAllChildren, bool collider = true)
 	{
-		// The root is moved to the origin with no rotation so that each child's localToWorldMatrix
-		// is effectively relative to this object; the pose is put back after baking.
+		// The root is moved to the origin with no rotation and unit scale so that each child's
+		// localToWorldMatrix is effectively relative to this object; the pose is put back after baking.
 		Quaternion oldRotation = transform.rotation;
 		Vector3 oldPos = transform.position;
+		Vector3 oldScale = transform.localScale;
 		transform.position = Vector3.zero;
 		transform.rotation = Quaternion.identity;
+		transform.localScale = Vector3.one;
 
 		MeshFilter[] filters = GetComponentsInChildren<MeshFilter>();
 
@@ -127,6 +129,7 @@ public class AdvancedMergeMesh : MonoBehaviour
 
 		transform.position = oldPos;
 		transform.rotation = oldRotation;
+		transform.localScale = oldScale;
 
 		// With destroyAllChildren, every layer-12 descendant transform is removed. Otherwise only
 		// the objects carrying a renderer are removed. disactiveAll switches either path from

@@ -118,7 +118,7 @@ public class Leaf
                 {
                     int X = position.x;
                     int Y = position.y + height / 2;
-                    int Width = r.position.x + width;
+                    int Width = r.position.x + r.width;
 
                     Rectangle r1 = CreateRectangle(X, Y, X - Width, 1, dir);
 

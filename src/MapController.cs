@@ -31,7 +31,7 @@ public class MapController : MonoBehaviour
             DateTime timeNow = System.DateTime.Now;
             DateTime timeSave = DateTime.Parse(PlayerPrefs.GetString("TimeNowExit"));
             TimeSpan round = TimeSpan.Parse(PlayerPrefs.GetString("TimeMove"));
-            int next = PlayerPrefs.GetInt("NextSh");
+            int next = PlayerPrefs.HasKey("NextScene") ? maps.FindIndex(m => m != null && m.scene == PlayerPrefs.GetString("NextScene")) : PlayerPrefs.GetInt("NextSh");
             if (timeNow > timeSave + round)
             {
                 Core.pis.currentScene = maps[next].scene;
@@ -86,6 +86,9 @@ public class MapController : MonoBehaviour
     public ShelterMap GetMission()
     {
         int mission = UnityEngine.Random.Range(0, missionSpawnPref.Count);
+        int next = missionSpawnPref.FindIndex(m => m.GetComponent<ShelterMap>().scene == PlayerPrefs.GetString("NextScene"));
+        if (next >= 0 && PlayerPrefs.GetString("RunningMap") == bool.TrueString)
+            mission = next;
         int mapIndex = UnityEngine.Random.Range(0, mapsSpawn.Count);
         ShelterMap map = Instantiate(missionSpawnPref[mission], mapsSpawn[mapIndex].position, Quaternion.Euler(0, -90, 0)).GetComponent<ShelterMap>();
         missionSpawnPref.RemoveAt(mission);
@@ -143,6 +146,7 @@ public class MapController : MonoBehaviour
             TimeSpan round = new TimeSpan(0, timeMove.Minutes, timeMove.Seconds);
             PlayerPrefs.SetString("TimeMove", round.ToString());
             PlayerPrefs.SetInt("NextSh", maps.IndexOf(shelterMove));
+            PlayerPrefs.SetString("NextScene", shelterMove.scene);
         }
     }
     public void OnApplicationQuit()

@@ -21,6 +21,8 @@ public class MissionPreset : MonoBehaviour
 
         for (int i = 0; i < countEnemy; i++)
         {
+            if (PhotonNetwork.inRoom && !PhotonNetwork.isMasterClient)
+                break;
             int indexEnemy = Random.Range(0, enemyes.Length);
             int indexSpawn =  Random.Range(0, PointSpawnEnemy.Length);
             Vector3 pos = PointSpawnEnemy[indexSpawn].position + new Vector3(Random.Range(-4, 4), 0, Random.Range(-4, 4));

@@ -142,8 +142,12 @@ public class ProceduralGenerate : Photon.MonoBehaviour
     //Генератов карты
     public void MapGenerator()
     {
-        CreateGrid();
-        CreateLeafs();
+        do
+        {
+            CreateGrid();
+            CreateLeafs();
+        }
+        while (leafs.Count == 0);
         CreateHalls();
     }
 
@@ -669,7 +673,7 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             if (conf.probability == 0)
                 continue;
             currentY += conf.probability;
-            if (ran <= currentY)
+            if (ran < currentY)
             {
                 wordsCollect = conf;
                 if (conf.once)
@@ -678,7 +682,7 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             }
         }
         if (wordsCollect == null)
-            return -1;
+            return Random.Range(0, roomConfigs.Count);
 
         return roomConfigs.IndexOf(wordsCollect);
     }

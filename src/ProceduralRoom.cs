@@ -257,7 +257,7 @@ public class ProceduralRoom : MonoBehaviour
         var proc = Core.proceduralGenerate;
         int i = proc.GetRandomSetEnemy();
         EnemyCount random = proc.enemySet[i];
-        List<Point> points = centerPoint;
+        List<Point> points = new List<Point>(centerPoint);
         foreach (var item in pointsEdge)
         {
             points.Add(item);
@@ -269,8 +269,8 @@ public class ProceduralRoom : MonoBehaviour
         {
             int random_x = UnityEngine.Random.Range(0, points.Count);
             enemiesBuffer.Add(random[j]);
-            enemiesPosBuffer.Add((points[random_x].ToVector3() * 5 + new Vector3(UnityEngine.Random.Range(-1, 1), 0,
-                UnityEngine.Random.Range(-1, 1))));
+            enemiesPosBuffer.Add((points[random_x].ToVector3() * 5 + new Vector3(UnityEngine.Random.Range(-1, 2), 0,
+                UnityEngine.Random.Range(-1, 2))));
         }
     }
     public void GenerateEnemy(GameObject enemy)
@@ -526,7 +526,7 @@ public class ProceduralRoom : MonoBehaviour
     {
         Point p1 = points[index];
         remove = new List<Point>();
-        switch ((int)angle)
+        switch (Mathf.RoundToInt(angle) % 360)
         {
             case 0:
                 for (int x = 0; x < width; x++)
@@ -595,7 +595,7 @@ public class ProceduralRoom : MonoBehaviour
     public void GenerateGarbage(ObjectRoom[] objects, int count)
     {
         GameObject e = ProceduralGenerate.CreateEmptyObject("Garbage", transform);
-        List<Point> points = centerPoint;
+        List<Point> points = new List<Point>(centerPoint);
         foreach (var item in pointsEdge)
         {
             points.Add(item);

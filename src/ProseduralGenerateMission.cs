@@ -178,13 +178,13 @@ public class ProseduralGenerateMission : Photon.MonoBehaviour
             Vector3 pos;
             while (true)
             {
-                pos = new Vector3(UnityEngine.Random.Range(-xSize, xSize), 0, UnityEngine.Random.Range(-ySize, ySize));
+                pos = new PhotonVector(new Vector3(UnityEngine.Random.Range(-xSize, xSize), 0, UnityEngine.Random.Range(-ySize, ySize))).position;
                 Vector3 deltaPos = missionPreset.transform.position - pos;
                 if (deltaPos.magnitude > missionPreset.radius && CheckPosition(UsedPos, pos)) { break; }
             }
 
             UsedPos.Add(pos);
-            Vector3 euler = Quaternion.Euler(0, UnityEngine.Random.Range(0f, 360f), 0).eulerAngles;
+            Vector3 euler = new PhotonVector(Quaternion.Euler(0, UnityEngine.Random.Range(0f, 360f), 0).eulerAngles).position;
             GameObject objec = Instantiate(treeAndStone[indexTree], pos, Quaternion.Euler(euler));
             objec.transform.SetParent(Collider);
             if(addPhotonMission)
@@ -201,7 +201,7 @@ public class ProseduralGenerateMission : Photon.MonoBehaviour
         for (int i = 0; i < countGrass; i++)
         {
             int indexGrass = UnityEngine.Random.Range(0, grass.Length);
-            Vector3 pos = new Vector3(UnityEngine.Random.Range(-xSize, xSize), 0, UnityEngine.Random.Range(-ySize, ySize));
+            Vector3 pos = new PhotonVector(new Vector3(UnityEngine.Random.Range(-xSize, xSize), 0, UnityEngine.Random.Range(-ySize, ySize))).position;
             GameObject objec = Instantiate(grass[indexGrass], pos, Quaternion.Euler(0, UnityEngine.Random.Range(0f, 360f), 0));
             objec.transform.SetParent(NonCollider);
             if (addPhotonMission)
@@ -215,13 +215,14 @@ public class ProseduralGenerateMission : Photon.MonoBehaviour
     {
         if (!PhotonNetwork.isMasterClient || PhotonNetwork.offlineMode) { return; }
         byte[] result = Encoding.UTF8.GetBytes(JsonUtility.ToJson(photonMission));
-        photonView.RPC("_RPCMission", PhotonTargets.Others, result);
+        photonView.RPC("_RPCMission", PhotonTargets.OthersBuffered, result);
     }
 
     [PunRPC]
     public void _RPCMission(byte[] data)
     {
         photonMission = JsonUtility.FromJson<PhotonMission>(Encoding.UTF8.GetString(data));
+        Core.proseduralGenerateMission = this;
         GameObject objMission = Instantiate(missionPresetPref, photonMission.missionTr.pos.position, photonMission.missionTr.getRot);
         objMission.transform.SetParent(transform);
         missionPreset = objMission.GetComponent<MissionPreset>();

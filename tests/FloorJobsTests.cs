@@ -11,10 +11,10 @@ public class FloorJobsTests
 {
     const float dt = FloorKit.dt;
 
-    static ProceduralGenerate LoadFloor(int gx, int gy, int rooms, bool bossFloor = false)
+    static ProceduralGenerate LoadFloor(int gx, int gy, int rooms, bool bossFloor = false, System.Action<ProceduralGenerate> setup = null, int seed = 8)
     {
-        FloorKit.Boot(("Bunker B1", () => { FloorKit.Floor(gx, gy, rooms, bossFloor); FloorKit.Hud(); }));
-        Random.InitState(8);
+        FloorKit.Boot(("Bunker B1", () => { FloorKit.Floor(gx, gy, rooms, bossFloor, setup); FloorKit.Hud(); }));
+        Random.InitState(seed);
         Core.gameManager.GoToScene("Bunker B1");
         Engine.Run(3, dt);
         return Core.proceduralGenerate;
@@ -41,6 +41,8 @@ public class FloorJobsTests
             Mesh plane = r.transform.Find("Plane").GetComponent<MeshFilter>().sharedMesh;
             Assert.Equal(r.leaf.width * r.leaf.height, plane.combined[0].mesh.combined.Length);
             Assert.NotNull(r.transform.Find("Walls").GetComponent<MeshCollider>());
+            // Enemies and garbage take edge points too, but the room's center points stay its own.
+            Assert.All(r.centerPoint, p => Assert.Contains(p, ProceduralRoom.GetPointsCenter(r.leaf)));
         }
         Assert.NotEmpty(GameObject.Find("Grounds").GetComponent<MeshFilter>().sharedMesh.combined);
 
@@ -61,6 +63,23 @@ public class FloorJobsTests
             Assert.NotEmpty(r.lootObject);
         }
         Assert.Equal(1, g.GetComponent<NavMeshSurface>().buildCount);
+
+        // Merged under a scaled root, a tile keeps its place and size in the world.
+        GameObject root = new GameObject("Scaled");
+        root.transform.localScale = new Vector3(2, 2, 2);
+        Object.Instantiate(g.planePref, new Vector3(2, 0, 0), Quaternion.identity).transform.SetParent(root.transform);
+        ProceduralGenerate.CreateSubMesh(root, true);
+        Matrix4x4 tile = root.GetComponent<MeshFilter>().sharedMesh.combined[0].mesh.combined[0].transform;
+        Assert.Equal(new Vector3(3, 0, 0), (root.transform.localToWorldMatrix * tile).MultiplyPoint(Vector3.right));
+
+        // With only the once-only shop, the rooms after it still get a config.
+        g = LoadFloor(3, 3, 9, false, f => f.roomConfigs.RemoveAt(0));
+        Assert.Equal(8, g.rooms.Count);
+        Assert.NotNull(Core.player);
+        // Two rooms seeded apart die out at first; the floor is drawn again until rooms stay.
+        g = LoadFloor(3, 3, 2, seed: 1);
+        Assert.Equal(2, g.rooms.Count);
+        Assert.NotNull(Core.player);
     }
 
     // The player walks into a room (the trigger physics would report), a frame goes by.
@@ -213,10 +232,10 @@ public class FloorJobsTests
         Assert.Equal(1, m.GetComponent<NavMeshSurface>().buildCount);
     }
 
-    // The trees and stones as the layout carries them: whole units.
+    // The trees and stones where they stand and how they face.
     static string Trees(ProseduralGenerateMission m)
     {
-        return string.Join("|", m.Collider.Cast<Transform>().Select(t => (int)t.position.x + "," + (int)t.position.z + " " + t.name));
+        return string.Join("|", m.Collider.Cast<Transform>().Select(t => t.position.x + "," + t.position.z + " " + t.eulerAngles.y + " " + t.name));
     }
 
     [Fact]
@@ -230,7 +249,9 @@ public class FloorJobsTests
         Engine.Run(3, dt);
         Vector3 preset = m.missionPreset.transform.position;
         string trees = Trees(m);
+        string grass = string.Join("|", m.NonCollider.Cast<Transform>().Select(t => t.position));
         PhotonNetwork.SentRpc sent = Assert.Single(PhotonNetwork.SentRpcs, r => r.methodName == "_RPCMission");
+        Assert.Equal(PhotonTargets.OthersBuffered, sent.target);
 
         FloorKit.Boot(("AirDrop", () => m = FloorKit.Mission()));
         PhotonNetwork.ConnectUsingSettings("1");
@@ -244,7 +265,10 @@ public class FloorJobsTests
 
         Assert.Equal(preset, m.missionPreset.transform.position);
         Assert.Equal(trees, Trees(m));
-        Assert.Equal(30, m.NonCollider.childCount);
+        Assert.Equal(grass, string.Join("|", m.NonCollider.Cast<Transform>().Select(t => t.position)));
+        // The guest lays its own loot; the enemies are the master's, sent over the network.
+        Assert.Equal(2, m.missionPreset.enemiesWord.Count);
+        Assert.DoesNotContain(m.missionPreset.enemiesWord, t => t.GetComponent<Enemy>() != null);
     }
 
     [Fact]

@@ -70,7 +70,7 @@ public static class FloorKit
 
     // The floor's generator as the scene holds it, on a grid of gx by gy cells seeded with rooms
     // rooms; awake at once. Start, exit, a normal room with enemies and everything, a once-only shop.
-    public static ProceduralGenerate Floor(int gx, int gy, int rooms, bool bossFloor = false)
+    public static ProceduralGenerate Floor(int gx, int gy, int rooms, bool bossFloor = false, System.Action<ProceduralGenerate> setup = null)
     {
         GameObject go = new GameObject("Generator", typeof(PhotonView), typeof(NavMeshSurface));
         go.SetActive(false);
@@ -102,6 +102,7 @@ public static class FloorKit
             new EnviermentRoom { config = Config("{\"shopRoom\":true,\"centerObject\":true,\"nameCenterPref\":\"Counter\"}"),
                 once = true, probability = 1000 }
         };
+        setup?.Invoke(g);
         go.SetActive(true);
         return g;
     }

@@ -328,6 +328,35 @@ public class WorldJobsTests
         Assert.Equal((false, "Shelter256", m.near, 100f), (m.map.playerMap.running, Core.pis.currentScene, m.map.playerMap.currentMap, Core.pis.energy));
     }
 
+    [Fact]
+    public void ATripToAMissionUnderWayAtQuitEndsThereThoughTheNextStartDrawsOtherMissions()
+    {
+        Engine.Reset(); PhotonNetwork.Reset(); JoystickManager.ResetAxis();
+        string folder = SaveKit.NewDataFolder();
+        WorldKit.MapScene m = OpenMap(folder);
+        m.map.maps[3].SendMessage("OnMouseDown");
+        m.dialogue.Go();
+        Engine.Run(10, dt);
+        Engine.Quit();
+
+        // The next start, an hour on, has a second mission first in the list to draw from.
+        WorldKit.Start(folder, ("Map", () =>
+        {
+            WorldKit.BuildMap();
+            ShelterMap factory = Engine.Prefab("Factory").AddComponent<ShelterMap>();
+            factory.scene = "Factory";
+            factory.key = "";
+            WorldKit.map.map.missionSpawnPref.Insert(0, factory.gameObject);
+            Random.InitState(1);
+        }));
+        Assert.True(WorldKit.InScene("Store"));
+        PlayerPrefs.SetString("TimeNowExit", System.DateTime.Parse(PlayerPrefs.GetString("TimeNowExit")).AddSeconds(-3600).ToString());
+        Core.gameManager.GoToScene("Map");
+        Assert.True(WorldKit.InScene("Map"));
+        Engine.Frame(dt);
+        Assert.Equal(("AirDrop", "AirDrop"), (Core.pis.currentScene, WorldKit.map.map.playerMap.currentMap.scene));
+    }
+
     // The next start, as if the game had been closed the given seconds before, and the map opened from the shelter.
     static WorldKit.MapScene Restart(string folder, int secondsClosed)
     {

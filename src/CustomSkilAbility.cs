@@ -98,7 +98,7 @@ public class HandDamageUpAbility : CustomAbility
 
     public int GetValue(int damage)
     {
-        return damage + ((damage / 100) * GetProcent());
+        return (int)(damage + ((damage / 100f) * GetProcent()));
     }
 
     public override int GetLengtn()

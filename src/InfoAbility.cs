@@ -45,8 +45,8 @@ public class InfoAbility : MonoBehaviour
             {
                 ability.custom.AddAbility();
                 ability.UpdateAbility();
-                ShowInformation(ability);
                 Core.pis.ability--;
+                ShowInformation(ability);
             }
         }
         else

@@ -65,7 +65,7 @@ public class InfoItem : MonoBehaviour
         {
             if (inv.GetType() == typeof(PlayerInventory))
             {
-                int p = (int)(io.price * item.count / 100 * item.status);
+                int p = (int)(io.price * item.count * item.status / 100);
                 p = (int)(p / 2);
                 price.text = Convert.ToString(p);
 
@@ -116,7 +116,7 @@ public class InfoItem : MonoBehaviour
         Core.sound.AudioTap();
 
 
-        int p = (int)(item.GetItem().price * item.count / 100 * item.status);
+        int p = (int)(item.GetItem().price * item.count * item.status / 100);
         p = (int)(p / 2);
         Core.pis.coins += p;
         inv.DeleteItem(item);
@@ -187,8 +187,8 @@ public class InfoItem : MonoBehaviour
 
         newItem.count = item.count - first;
 
-        item.count = first;
-        inv.AddItem(newItem, false);
+        if (inv.AddItem(newItem, false))
+            item.count = first;
         Core.hud.inventory.GetComponent<MenuGame>().menu[1].GetComponent<InventoryMenu>().UpdateInventory();
         Close();
     }

@@ -18,7 +18,7 @@ public class InventoryMenu : MonoBehaviour
     public Text foodText;
     public Text waterText;
 
-    public int curentType = -1;
+    public int curentType = 0;
 
     [Header("Other inventory")]
     public GameObject otherInventory;
@@ -33,7 +33,7 @@ public class InventoryMenu : MonoBehaviour
         float w = inv.Weigth();
         float maxW =inv.maxWeigth;
         weigthText.text = string.Format("{0, 0:0.0}", w) + " / " + (int)maxW + "kg";
-        weigthBar.fillAmount = 1 - 1 / (100 / maxW * w);
+        weigthBar.fillAmount = w / maxW;
     }
 
     public void Awake()

@@ -31,7 +31,7 @@ public class InventoryScript : MonoBehaviour {
     {
         int probability = Random.Range(0, 100);
         int index = Random.Range(0, allItems.Length);
-        if(allItems[index].probability<=probability)
+        if(probability<allItems[index].probability)
             return allItems[index].prefab;
         else
             return null;
@@ -62,7 +62,7 @@ public class InventoryScript : MonoBehaviour {
         var items = new List<FastItem>();
         foreach (ItemObject item in allItems)
         {
-            if(item.probability <= probability.max && item.probability > probability.min)
+            if(item.probability <= probability.max && item.probability >= probability.min)
             {
                 items.Add(item.GetFastItem());
             }
@@ -76,7 +76,7 @@ public class InventoryScript : MonoBehaviour {
         foreach (ItemObject item in allItems)
         {
 			int i = Core.pis.probilityDropUpAbility.GetValue(item.probability);
-            if(item.probability <= probability.max && i > probability.min && types.Contains(item.type))
+            if(item.probability <= probability.max && i >= probability.min && types.Contains(item.type))
             {
                 items.Add(item.GetFastItem());
             }

@@ -85,11 +85,9 @@ public class PackItems : MonoBehaviour
         
         if (Core.pis.coins >= 500)
         {
-            Core.pis.coins -= 500;
-            
-
             if (Core.pis.mail != null)
             {
+                Core.pis.coins -= 500;
                 foreach (var item in fastItems)
                 {
                     // Coin and defibrillator entries are added straight to their counters by

@@ -205,10 +205,10 @@ public class PlayerInventory : BaseInventory
                 continue;
             }
 
-            if (equipment[i].GetItem().settingWeapon.damage.min < min)
+            if (equipment[i].GetItem().settingWeapon.damage.min * equipment[i].GetItem().settingWeapon.curentBullet < min)
                 min = equipment[i].GetItem().settingWeapon.damage.min * equipment[i].GetItem().settingWeapon.curentBullet;
 
-            if (equipment[i].GetItem().settingWeapon.damage.max > max)
+            if (equipment[i].GetItem().settingWeapon.damage.max * equipment[i].GetItem().settingWeapon.curentBullet > max)
                 max = equipment[i].GetItem().settingWeapon.damage.max * equipment[i].GetItem().settingWeapon.curentBullet;
         }
 

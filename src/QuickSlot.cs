@@ -29,9 +29,9 @@ public class QuickSlot : MonoBehaviour
     {
         if(JoystickManager.GetPressDown("QuickSlot"))
             UseItem();
-        if(fitem.Equals(FastItem.none))
+        if(!fitem.Equals(FastItem.none))
             if (curentCount != fitem.count)
-                count.text = curentCount.ToString();
+                count.text = (curentCount = fitem.count).ToString();
     }
 
     public void UseItem()

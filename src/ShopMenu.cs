@@ -105,6 +105,8 @@ public class ShopMenu : MonoBehaviour
 
     public void ShowInformation(FastItem item)
     {
+        if (shopInv == null)
+            return;
         if (shopInv.items.Contains(item))
             infoItem.setInfoItem(item, shopInv);
         else

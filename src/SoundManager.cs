@@ -87,32 +87,32 @@ public class SoundManager : MonoBehaviour {
 
     public void PlayOneShot(AudioMix audio)
     {
-        audioSound.PlayOneShot(audio.GetClip(), soundVolume);
+        audioSound.PlayOneShot(audio.GetClip());
     }
 
     public void AudioOpen()
     {
-        audioSound.PlayOneShot(open.GetClip(), soundVolume);
+        audioSound.PlayOneShot(open.GetClip());
     }
 
     public void AudioClose()
     {
-        audioSound.PlayOneShot(close.GetClip(), soundVolume);
+        audioSound.PlayOneShot(close.GetClip());
     }
 
     public void AudioTap()
     {
-        audioSound.PlayOneShot(tap.GetClip(), soundVolume);
+        audioSound.PlayOneShot(tap.GetClip());
     }
 
     public void AudioAlarm()
     {
-        audioSound.PlayOneShot(alarm.GetClip(), soundVolume);
+        audioSound.PlayOneShot(alarm.GetClip());
     }
 
     public void AudioBreak()
     {
-        audioSound.PlayOneShot(breakItem.GetClip(), soundVolume);
+        audioSound.PlayOneShot(breakItem.GetClip());
     }
 
     public void SetAudio(AudioSource source, AudioMix audio, bool newsound = false)

@@ -55,6 +55,7 @@ public class InventoryJobsTests
         Assert.Equal(0f, Core.player.GetComponent<Rigidbody>().velocity.x);
         Assert.Equal(new[] { bread, bandage }, Shown(inv.slots));
         Assert.Equal("0.9 / 5kg", inv.weigthText.text);
+        Assert.Equal(0.18f, inv.weigthBar.fillAmount, 3);
         inv.clickType((int)TypeItem.health);
         Assert.Equal(new[] { bandage }, Shown(inv.slots));
 
@@ -99,6 +100,11 @@ public class InventoryJobsTests
         Press("Use", 30);
         Assert.Equal(new[] { 3 }, Core.pis.inventory.items.Select(f => f.count));
         Assert.True(Core.pis.countItems == 1 && pickup == null);
+        Give(7);
+        Give(23); // 4.8 kg: no room for one more stack
+        SlotOf(Open(ui).slots, Core.pis.inventory.items[0]).Click();
+        inv.infoItem.Split();
+        Assert.Equal(new[] { 3, 1, 1 }, Core.pis.inventory.items.Select(f => f.count));
     }
 
     [Fact]
@@ -234,6 +240,10 @@ public class InventoryJobsTests
         Assert.True(Core.player.clothesAll[1].activeSelf && Core.player.clothesAll[3].activeSelf);
         Assert.Equal(new[] { "10-15", "2", "100" }, new[] { eq.Damage.text, eq.Armor.text, eq.Health.text });
         Assert.Equal(pistol, eq.types[0].GetComponent<SlotsEquip>().item);
+        FastItem shotgun = Give(7); // 6-10 a pellet, five pellets
+        Choose(eq, 1, shotgun);
+        Engine.Run(1, dt);
+        Assert.Equal("10-50", eq.Damage.text);
     }
 
     [Fact]
@@ -303,9 +313,14 @@ public class InventoryJobsTests
         Assert.Empty(Shown(sm.otherSlots));
         SlotOf(sm.mySlots, axe).Click();
         sm.infoItem.Sell();
-        Assert.Equal(30 + 25, Core.pis.coins.Value);
+        Assert.Equal(30 + 30, Core.pis.coins.Value);
         Assert.Equal(new[] { pistol }, Core.pis.inventory.items);
         Assert.Equal(new[] { axe }, Shown(sm.otherSlots));
+        Core.hud.CloseInventory(); // the shop menu again, without a shop
+        Core.hud.ShowInventory();
+        Menu().ShowShop();
+        SlotOf(sm.mySlots, pistol).Click();
+        Assert.False(sm.infoItem.gameObject.activeSelf);
     }
 
     [Fact]

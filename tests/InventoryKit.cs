@@ -110,7 +110,6 @@ public static class InventoryKit
     static InventoryMenu Inventory(Transform parent)
     {
         InventoryMenu m = Fill(Add<InventoryMenu>("Inventory", parent, false));
-        m.curentType = 0;
         m.otherInventory.SetActive(false);
         m.slots = Grid("Items", m.transform, typeof(EquipItem));
         m.otherSlots = Grid("OtherItems", m.otherInventory.transform, typeof(EquipItem));

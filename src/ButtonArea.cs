@@ -52,7 +52,7 @@ public class ButtonArea : MonoBehaviour {
 	{
 		EventTrigger.Entry entry = new EventTrigger.Entry();
 		entry.eventID = EventTriggerType.PointerUp;
-		entry.callback.AddListener((e) => Up());
+		entry.callback.AddListener((e) => Down());
 		trigger.triggers.Add(entry);
 	}
 

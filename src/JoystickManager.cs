@@ -182,6 +182,8 @@ public class JoystickManager : MonoBehaviour
             if (input.axis == axis)
             {
                 input.direction = direction;
+                input.release |= input.held && !press;
+                input.held = press;
                 input.press = press;
                 return;
             }
@@ -195,6 +197,8 @@ public class JoystickManager : MonoBehaviour
             if (input.axis == axis)
             {
                 input.direction = Vector2.zero;
+                input.release |= input.held && !press;
+                input.held = press;
                 input.press = press;
                 return;
             }
@@ -244,7 +248,8 @@ public class JoystickManager : MonoBehaviour
         {
             if (input.axis == axis)
             {
-                press = input.press;
+                press = input.release;
+                input.release = false;
                 break;
             }
         }
@@ -260,6 +265,8 @@ public class JoystickManager : MonoBehaviour
         {
             input.direction = default(Vector2);
             input.press = false;
+            input.held = false;
+            input.release = false;
         }
     }
 }
@@ -269,6 +276,8 @@ public class KeyInput
     public string axis;
     public KeyCode key;
     public bool press;
+    public bool held;
+    public bool release;
     public Vector2 direction = default(Vector2);
     public bool equivalentInputManager;
 

@@ -33,7 +33,7 @@ public class NameplateTutorial : MonoBehaviour, IUsable
     public void Use()
     {
         if (!enabled) { return; }
-        if (once) { enabled = false; }
+        if (once) { enabled = false; Show(false); Core.player.RemoveObjects(gameObject); }
         for (int i = 0; i < goToActivate.Length; i++)
         {
             goToActivate[i].SetActive(true);

@@ -175,6 +175,7 @@ public class OnlineGameController : Photon.MonoBehaviour {
             playersInfo[i].player = p;
         }
         int[] k = new int[nnplayers];
+        for (int i = 0; i < nnplayers; i++) { k[i] = playersInfo[i].id; }
         Array.Sort(k, playersInfo);
         Array.Reverse(playersInfo);
     }

@@ -58,7 +58,7 @@ public class OnlineManager : Photon.PunBehaviour
         while(!PhotonNetwork.connected)
         {
             Debug.Log(PhotonNetwork.connectionState);
-            if (PhotonNetwork.connectionState == ConnectionState.Disconnected) { Debug.Log("WTF"); }
+            if (PhotonNetwork.connectionState == ConnectionState.Disconnected) { Debug.Log("WTF"); yield break; }
             yield return new WaitForSeconds(1);
         }
     }
@@ -93,8 +93,10 @@ public class OnlineManager : Photon.PunBehaviour
             IsVisible = true
         };
         RoomName roomName = new RoomName(nameRoom, password);
-        PhotonNetwork.CreateRoom(roomName.GetRoonJson(), roomOptions, TypedLobby.Default);
-        Core.gameManager.GoStart();
+        if (PhotonNetwork.CreateRoom(roomName.GetRoonJson(), roomOptions, TypedLobby.Default))
+        {
+            Core.gameManager.GoStart();
+        }
         yield return new WaitForSeconds(1f);
     }
 

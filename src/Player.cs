@@ -375,7 +375,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
         Vector3 target;
         if (targetNPS != null)
         {
-            target = (targetNPS.position - transform.position) / 2f;
+            target = new Vector2(targetNPS.position.x - transform.position.x, targetNPS.position.z - transform.position.z) / 2f;
         }
         else
         {
@@ -511,6 +511,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
         if (x != 0 || z != 0)
         {
             StopUsing(false);
+            return;
         }
 
         timeUpdateUsing += Time.deltaTime;
@@ -551,6 +552,7 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
         if (x != 0 || z != 0)
         {
             StopMoveTarget(false);
+            return;
         }
         float dist = (transform.position - moveTragetTr.position).magnitude;
         if (dist < minDistTargetStop)

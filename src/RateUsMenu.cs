@@ -37,7 +37,11 @@ public class RateUsMenu : MonoBehaviour {
 
     public void ClickSure()
     {
+#if UNITY_IOS
+        Application.OpenURL(urlIOS);
+#else
         Application.OpenURL(urlAndroid);
+#endif
         PlayerPrefs.SetInt("RateUs", -1);
         gameObject.SetActive(false);
         Core.hud.HUD.SetActive(true);

@@ -19,7 +19,7 @@ public class Store : MonoBehaviour {
             text.resizeTextForBestFit = false;
             text.fontSize = 48;
             text.text = key.Localize();
-            text.color = Color.white;
+            text.color = color;
         }
     }
     public Image image;
@@ -59,7 +59,7 @@ public class Store : MonoBehaviour {
         skip = true;
         timeSkip = Time.time+3;
         skipImage.transform.position = data.position;
-        skipImage.fillAmount = Time.time / timeSkip;
+        skipImage.fillAmount = 1 - (timeSkip - Time.time) / 3;
         skipImage.gameObject.SetActive(true);
     }
     public void PressUpSkip()
@@ -73,9 +73,10 @@ public class Store : MonoBehaviour {
     {
         if (skip)
         {
-            skipImage.fillAmount = Time.time / timeSkip;
+            skipImage.fillAmount = 1 - (timeSkip - Time.time) / 3;
             if (timeSkip <= Time.time)
             {
+                skip = false;
                 StopAllCoroutines();
                 Core.gameManager.GoTutorial();
                 Core.sound.SetMusic();

@@ -170,6 +170,26 @@ public class PlayerJobsTests
         Assert.Equal(1, Core.pis.countItems);
         Assert.Empty(p.nearObjects.FindAll(o => o != null));
 
+        // A press-up Use button, released: the walk starts; moving the stick stops it cleanly.
+        InventoryScript.Instantiate(Core.inventory.GetFastItem(11), p.transform.position + new Vector3(0, 0, -2.5f), Quaternion.identity);
+        ButtonArea use = new GameObject("UseBtn").AddComponent<ButtonArea>();
+        use.typeButton = ButtonArea.TypeButton.pressUp;
+        use.axis = "Use";
+        Engine.Run(2, dt);
+        use.GetComponent<UnityEngine.EventSystems.EventTrigger>().OnPointerUp(null);
+        Engine.Frame(dt);
+        Assert.Equal(Player.States.MoveTarget, p.PlayerStates);
+        JoystickManager.SetAxis("Move", new Vector2(0, 1), true);
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        Engine.Frame(dt);
+        System.Console.SetOut(console);
+        JoystickManager.SetAxis("Move", Vector2.zero, false);
+        Assert.DoesNotContain("[Exception]", log.ToString());
+        Assert.Equal(Player.States.Defolt, p.PlayerStates);
+        Object.Destroy(use.gameObject);
+
         ObjectInventory box = new GameObject("Box", typeof(Outline)).AddComponent<ObjectInventory>();
         box.transform.position = p.transform.position + Vector3.forward;
         box.generateCoins = false;

@@ -143,7 +143,7 @@ public class BossRaider : SimpleRaider
             typeAttack = (int)TypeAttack.shooting;
             timerCalling = Time.time + timeCalling;
         }
-        if (timerCalling < Time.time)
+        if (timerCalling < Time.time && typeAttack != (int)TypeAttack.throwing)
         {
             typeAttack = (int)TypeAttack.callFrieds;
             timerCalling = Time.time + timeCalling;

@@ -38,7 +38,7 @@ public class Bullet : MonoBehaviour
         //gravity
         if (_r.useGravity)
         {
-            direction += new Vector3(0, -9.8f * _r.mass, 0);
+            this.direction += new Vector3(0, -9.8f * _r.mass, 0);
         }
     }
 

@@ -142,7 +142,7 @@ public class Enemy : Photon.MonoBehaviour, IHealth, IDamage
             {
                 IEnemyWeapon enemyWeapon = weapon.GetComponent<IEnemyWeapon>();
                 if(enemyWeapon.idWeapon == -1){
-					return;
+					continue;
 				}
                 Core.inventory.GetPrefab(enemyWeapon.idWeapon);
 
@@ -372,7 +372,7 @@ public class Enemy : Photon.MonoBehaviour, IHealth, IDamage
 		}
         AnimSetBool("Walk", false);
         AnimSetInt("Attack_type", 0);
-        if (anim.layerCount > 0)
+        if (anim.layerCount > 1)
         {
             anim.SetLayerWeight(1, 0);
         }
@@ -465,7 +465,8 @@ public class Enemy : Photon.MonoBehaviour, IHealth, IDamage
     [PunRPC]
     public void _dead()
     {
-        Dead();
+        if (!die)
+            Dead();
     }
 
     public bool RayForward(float dist)
@@ -473,7 +474,7 @@ public class Enemy : Photon.MonoBehaviour, IHealth, IDamage
         if (rayPoint == null)
             rayPoint = transform;
         RaycastHit	hit;
-        return Physics.Raycast(transform.position, (transform.forward * dist), out hit) && hit.transform.root == target;
+        return Physics.Raycast(rayPoint.position, transform.forward, out hit, dist) && hit.transform.root == target;
     }
 
     public bool SphereForward(float dist)
@@ -729,7 +730,8 @@ public class Enemy : Photon.MonoBehaviour, IHealth, IDamage
 		}
 		inv.items = inventory.items;
 		inv.nameShow = inventory.nameShow;
-		inv.transform.SetParent(curentRoom.transform);
+		if (curentRoom)
+			inv.transform.SetParent(curentRoom.transform);
 	}
 
     public void Step()

@@ -12,6 +12,7 @@ public class Grenade : MonoBehaviour
     private Rigidbody rb;
 
     IDamage killer;
+    bool exploded;
 
     public void ThrowGranade(Vector3 direcrion, float damage, IDamage killer)
     {
@@ -27,6 +28,9 @@ public class Grenade : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
+        if (exploded)
+            return;
+        exploded = true;
         Explode ex = Instantiate<Explode>(boom, new Vector3(transform.position.x, 0, transform.position.z), boom.transform.rotation);
         ex.OnExplode(damage, killer);
         Core.sound.PlayOneShot(explodeSound);

@@ -38,6 +38,10 @@ public class OtherHealthBar : MonoBehaviour
         {
             active = false;
         }
+        else if (newPosition.z < 0)
+        {
+            active = false;
+        }
         else
         {
             active = true;

@@ -72,7 +72,7 @@ public class RigidbodyNetwork : Photon.MonoBehaviour
             else
                 pos = _r.position;
 
-            _r.velocity = (pos + deltaPos.normalized * speed * Time.fixedDeltaTime);
+            _r.velocity = (pos - _r.position) / Time.fixedDeltaTime + deltaPos.normalized * speed;
         }
 
         _r.rotation = Quaternion.Lerp(_r.rotation, correctPlayerRot, Time.fixedDeltaTime * PhotonNetwork.sendRateOnSerialize);

@@ -252,7 +252,7 @@ public class TutorialEnemy : MonoBehaviour, IHealth, IDamage
         // A missing rayPoint falls back to the enemy's own transform and stays set that way.
         if (rayPoint == null) rayPoint = transform;
         RaycastHit hit;
-        if (Physics.Raycast(rayPoint.position, transform.forward * dist, out hit))
+        if (Physics.Raycast(rayPoint.position, transform.forward, out hit, dist))
         {
             if (hit.transform.root == target) return true;
             else return false;
@@ -264,8 +264,9 @@ public class TutorialEnemy : MonoBehaviour, IHealth, IDamage
     {
         if (rayPoint == null) rayPoint = transform;
         RaycastHit hit;
-        // Uses a sphere twice the agent radius wide, with the same root test as RayForward.
-        if (Physics.SphereCast(rayPoint.position, agent.radius * 2, transform.forward * dist, out hit))
+        // Uses a sphere twice the agent radius wide, up to dist and through Ignore Raycast (layer 2) as the
+        // default mask, with the same root test as RayForward.
+        if (Physics.SphereCast(rayPoint.position, agent.radius * 2, transform.forward, out hit, dist, ~(1 << 2)))
         {
             if (hit.transform.root == target) return true;
             else return false;

@@ -324,6 +324,12 @@ public class OnlineJobsTests
         rb.GetComponent<PhotonView>().ownerId = bob.ID;
         rb.GetComponent<RigidbodyNetwork>().movePhysics = RigidbodyNetwork.MovePhysics.Lerp;
         ra.transform.position = new Vector3(40, 0, 0);
+        // Bob's body at rest where his packet puts it, moved by velocity: it stays.
+        GameObject rc = new GameObject("BodyC", typeof(Rigidbody), typeof(PhotonView), typeof(RigidbodyNetwork));
+        rc.GetComponent<PhotonView>().ownerId = bob.ID;
+        rc.GetComponent<RigidbodyNetwork>().movePhysics = RigidbodyNetwork.MovePhysics.Velocity;
+        rc.transform.position = new Vector3(0, 0, 40);
+        OnlineKit.Read(rc.GetComponent<RigidbodyNetwork>(), new object[] { rc.transform.position, Quaternion.identity, Vector3.zero, Vector3.zero, 1f });
         Engine.Run(2, dt);
         a.DamageMessage(40, null);
         netA.AddItem(Core.inventory.GetFastItem(17), false);
@@ -337,6 +343,23 @@ public class OnlineJobsTests
         Assert.Single(boxB.items);
         Assert.Equal(boxA.items, boxB.items);
         Assert.Equal(ra.transform.position, rb.transform.position);
+        Assert.Equal(new Vector3(0, 0, 40), rc.transform.position);
+    }
+
+    [Fact]
+    public void AGuestsKillingBlowDiesOnceWhenTheMasterSaysItDied()
+    {
+        Player p = PlayerKit.Scene();
+        PhotonNetwork.ConnectUsingSettings("1");
+        PhotonNetwork.AddLobbyRoom("Coop", 1, 4);
+        PhotonNetwork.JoinRoom("Coop");
+        Engine.Run(2, dt);
+        SimpleZombie zombie = PlayerKit.Enemy<SimpleZombie>(Vector3.forward * 2);
+        zombie.target = p.transform;
+        Engine.Frame(dt);
+        zombie.DamageMessage(500, p);
+        zombie.photonView.ExecuteRpc("_dead", new object[0], PhotonNetwork.playerList[0]);
+        Assert.Single(p.nearObjects, zombie.gameObject);
     }
 
     // Each room where it lies and which config it has, in one order.

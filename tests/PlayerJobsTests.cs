@@ -289,6 +289,8 @@ public class PlayerJobsTests
         Engine.Frame(dt);
         p.weapon.Shoot();
         Assert.Single(Object.FindObjectsOfType<Bullet>());
+        // Its rigidbody uses gravity: the shot drops as it flies.
+        Assert.Equal(-9.8f, Object.FindObjectOfType<Bullet>().GetComponent<Rigidbody>().velocity.y, 3);
         Assert.Equal(1f, p.weapon.weaponObj.item.status);
         p.Reload();
         p.weapon.Shoot();
@@ -298,6 +300,12 @@ public class PlayerJobsTests
         Assert.Equal(1, GameUI.messageBox.container.childCount);
         PlayerKit.Run(3.5f);
         Assert.Equal(0, GameUI.messageBox.container.childCount);
+
+        // Behind the camera, turned level, a zombie shows no bar.
+        p.mainCamera.transform.rotation = Quaternion.identity;
+        far.transform.position = p.transform.position + Vector3.back * 20;
+        Engine.Frame(dt);
+        Assert.False(Core.hud.otherHealthBar.hPBars.Find(b => b.hp == (IHealth)far).gameObject.activeSelf);
     }
 
     [Fact]
@@ -412,6 +420,22 @@ public class PlayerJobsTests
         Engine.Frame(dt);
         raider.SendMessage("Shoot");
         Assert.Empty(Object.FindObjectsOfType<Bullet>());
+    }
+
+    [Fact]
+    public void BossRaiderEndsItsSecondThrowWhenItsCallForFriendsFallsDue()
+    {
+        Player p = PlayerKit.Scene();
+        BossRaider boss = PlayerKit.Enemy<BossRaider>(new Vector3(0, 0, 6));
+        new GameObject("RightHand").transform.SetParent(boss.transform);
+        boss.granadePref = Engine.Prefab("Grenade", typeof(Rigidbody), typeof(SphereCollider), typeof(Grenade));
+        // Default timings: shoot 10 s, throw 5 s, shoot, throw again till the call at 30 s.
+        PlayerKit.Run(26.5f);
+        Assert.Equal((int)BossRaider.TypeAttack.throwing, boss.typeAttack);
+        boss.InstantiateGranade();
+        PlayerKit.Run(5);
+        Assert.False(boss.anim.GetBool("Throw"));
+        Assert.Null(Object.FindObjectOfType<Grenade>().transform.parent);
     }
 
     [Theory]
@@ -548,5 +572,14 @@ public class PlayerJobsTests
         ObjectInventory loot = Assert.Single(room.GetComponentsInChildren<ObjectInventory>());
         Assert.Equal(new Vector3(0, 0, 30), loot.transform.position);
         Assert.Equal(11, Assert.Single(loot.items).index);
+
+        // One that died in no room leaves its bag all the same.
+        SimpleZombie loose = PlayerKit.Enemy<SimpleZombie>(new Vector3(-9, 0, 30));
+        loose.DamageMessage(100000, p);
+        loose.gameObject.SetActive(false);
+        loose.gameObject.SetActive(true);
+        Engine.Frame(dt);
+        Assert.True(loose == null);
+        Assert.Contains(Object.FindObjectsOfType<ObjectInventory>(), i => i.transform.position == new Vector3(-9, 0, 30));
     }
 }

@@ -196,6 +196,11 @@ public class WorldJobsTests
         t.boss.JumpAttack();
         Assert.True(Core.pis.health < health);
         t.boss.EndAnimationAttack();
+        // In a longer reach, the player 7 m off along its way: beyond its 5 m ray, so it jumps again.
+        t.boss.distation = new Count(0f, 8f);
+        t.player.transform.position = t.boss.transform.position + Vector3.back * 7;
+        PlayerKit.Run(0.5f);
+        Assert.Equal((int)TurotialBoss.TypeAttack.jump, t.boss._typeAttack);
         t.boss.DamageMessage(1000, t.player);
         Assert.True(t.hud.ExitBunkerBtn.activeSelf);
         Engine.Frame(dt);

@@ -264,8 +264,8 @@ public class TutorialEnemy : MonoBehaviour, IHealth, IDamage
     {
         if (rayPoint == null) rayPoint = transform;
         RaycastHit hit;
-        // Uses a sphere twice the agent radius wide, up to dist and through Ignore Raycast (layer 2) as the
-        // default mask, with the same root test as RayForward.
+        // Uses a sphere twice the agent radius wide, up to dist, on every layer but Ignore Raycast (layer 2)
+        // as Unity's default mask does, with the same root test as RayForward.
         if (Physics.SphereCast(rayPoint.position, agent.radius * 2, transform.forward, out hit, dist, ~(1 << 2)))
         {
             if (hit.transform.root == target) return true;

@@ -361,16 +361,6 @@ public class InventoryJobsTests
         entries.Find(i == 0 ? "PackItem" : "PackItem (" + i + ")").GetComponent<Button>().onClick.Invoke();
     }
 
-    static string Log(System.Action act)
-    {
-        System.IO.TextWriter console = System.Console.Out;
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
-        act();
-        System.Console.SetOut(console);
-        return log.ToString();
-    }
-
     [Fact]
     public void BoostXpForCoinsRunsItsDaysAndBlocksAnother()
     {
@@ -418,7 +408,7 @@ public class InventoryJobsTests
         GameUI ui = Scene();
         Core.pis.coins = new SafeInt(150);
 
-        string log = Log(() =>
+        string log = Logged(() =>
         {
             Click(Entries(ui, 1), 2);
             Click(Entries(ui, 0), 1);

@@ -282,4 +282,21 @@ public static class InventoryKit
     {
         return grid.items.Find(e => !e.free && e.item.Equals(item));
     }
+
+    // What the engine logs while the action runs.
+    public static string Logged(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
 }

@@ -180,13 +180,9 @@ public class PlayerJobsTests
         Engine.Frame(dt);
         Assert.Equal(Player.States.MoveTarget, p.PlayerStates);
         JoystickManager.SetAxis("Move", new Vector2(0, 1), true);
-        System.IO.TextWriter console = System.Console.Out;
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
-        Engine.Frame(dt);
-        System.Console.SetOut(console);
+        string log = InventoryKit.Logged(() => Engine.Frame(dt));
         JoystickManager.SetAxis("Move", Vector2.zero, false);
-        Assert.DoesNotContain("[Exception]", log.ToString());
+        Assert.DoesNotContain("[Exception]", log);
         Assert.Equal(Player.States.Defolt, p.PlayerStates);
         Object.Destroy(use.gameObject);
 

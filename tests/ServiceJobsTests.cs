@@ -50,23 +50,6 @@ public class ServiceJobsTests
         return ui;
     }
 
-    // What the engine logs while the action runs.
-    static string Logged(Action action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
-
     static Button ShopButton(string tab, string entry)
     {
         return Core.hud.inventory.transform.Find("Menu").Find("Shop").Find(tab).Find("Scroll").Find("Container")
@@ -145,15 +128,15 @@ public class ServiceJobsTests
         FastItem bread = InventoryKit.Give(12, 2);
         Assert.True(AdsManager.Instance.isOpenBanner);
 
-        string opened = Logged(() => InventoryKit.Press("Inventory"));
+        string opened = InventoryKit.Logged(() => InventoryKit.Press("Inventory"));
         Assert.Contains("interstitial", opened);
         Assert.DoesNotContain("native", opened);
         InventoryMenu inv = InventoryKit.Menu().getInventory();
-        Assert.Contains("native", Logged(() => InventoryKit.SlotOf(inv.slots, bread).Click()));
-        Assert.Contains("native", Logged(() => InventoryKit.Menu().buttonHead[0].isOn = true));
+        Assert.Contains("native", InventoryKit.Logged(() => InventoryKit.SlotOf(inv.slots, bread).Click()));
+        Assert.Contains("native", InventoryKit.Logged(() => InventoryKit.Menu().buttonHead[0].isOn = true));
 
         InventoryKit.Press("Inventory");
-        Assert.Contains("interstitial", Logged(() => InventoryKit.Press("Cancel")));
+        Assert.Contains("interstitial", InventoryKit.Logged(() => InventoryKit.Press("Cancel")));
         Assert.Equal(GameUI.StatusHUD.setting, GameUI.statusHUD);
         Assert.True(ui.setting.activeSelf);
     }
@@ -209,7 +192,7 @@ public class ServiceJobsTests
         Engine.Frame(dt);
         Assert.True(tv.GetComponent<Outline>().enabled);
 
-        Assert.Contains("interstitial", Logged(() => InventoryKit.Press("Use")));
+        Assert.Contains("interstitial", InventoryKit.Logged(() => InventoryKit.Press("Use")));
         Assert.True(ui.watchTV.activeSelf);
         ui.ShowWatchTV();
         Assert.False(ui.watchTV.activeSelf);
@@ -236,7 +219,7 @@ public class ServiceJobsTests
     public void SocialButtonsOpenTheirUiAndLevelUpsAndBossKillsReport()
     {
         GameUI ui = Scene();
-        string shown = Logged(() =>
+        string shown = InventoryKit.Logged(() =>
         {
             ui.ShowLeaderboardUI();
             ui.ShowAchievmentsUI();
@@ -278,7 +261,7 @@ public class ServiceJobsTests
         Assert.False(check(3));
         Assert.True(check(1));
 
-        Assert.Contains("Application.OpenURL: market://details?id=game", Logged(rate.ClickSure));
+        Assert.Contains("Application.OpenURL: market://details?id=game", InventoryKit.Logged(rate.ClickSure));
         Assert.False(check(20));
         Assert.True(ui.HUD.activeSelf);
 
@@ -288,7 +271,7 @@ public class ServiceJobsTests
         Assert.False(check(20));
 
         URLButton yt = ui.setting.transform.Find("Body").Find("Social").Find("yt").GetComponent<URLButton>();
-        Assert.Contains("Application.OpenURL: https://example.org/yt", Logged(yt.ClickURL));
+        Assert.Contains("Application.OpenURL: https://example.org/yt", InventoryKit.Logged(yt.ClickURL));
         ui.ExitGameOut();
         Assert.True(Engine.HasQuit);
     }

@@ -88,7 +88,7 @@ public class JumperMutant : Enemy {
 	}
 	IEnumerator StartFollow(){
 		yield return new WaitForSeconds (1);
-		typeAttack = 0;
+		typeAttack = (int)TypeAttack.none;
 		AnimSetBool ("Walk", true);
 		FolowingTarget (true);
 	}

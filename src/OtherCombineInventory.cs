@@ -213,7 +213,7 @@ public class OtherCombineInventory : IUsable
 
     public void Use()
     {
-        if (Core.player.PlayerStates != 0)
+        if (Core.player.PlayerStates != Player.States.Defolt)
             return;
         initGenerate = true;
         foreach (var inv in inventories)

@@ -31,14 +31,14 @@ public class SimpleZombie : Enemy
 
     public override void Think ()
     {
-        if (typeAttack != 0)
+        if (typeAttack != (int)TypeAttack.none)
             return;
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
         var distance = (transform.position - target.position).magnitude;
 
         if (defoltWeapon.MayAttack(distance))
-            typeAttack = 1;
+            typeAttack = (int)TypeAttack.punch;
 
         if (distance > radiusExitTarget)
             target = null;
@@ -74,6 +74,6 @@ public class SimpleZombie : Enemy
     IEnumerator StartFollow()
     {
         yield return new WaitForSeconds(0.3f);
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
     }
 }

@@ -64,25 +64,24 @@ public class SpitterBoomerZombie : Enemy
 
     public override void Think ()
     {
-        if (typeAttack != 0)
+        if (typeAttack != (int)TypeAttack.none)
             return;
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
-        float distance;
-        distance = (transform.position - target.position).magnitude;
+        float distance = (transform.position - target.position).magnitude;
         bool forvard = SphereForward(10);
         if (defoltWeapon.MayAttack(distance))
         {
             if (forvard)
-                typeAttack = 2;
+                typeAttack = (int)TypeAttack.punch;
             else
-                typeAttack = 1;
+                typeAttack = (int)TypeAttack.jump;
         } else if (forvard && screemAttack.MayAttack(distance))
         {
-            typeAttack = 3;
+            typeAttack = (int)TypeAttack.scream;
         } else if (!forvard &&  jumpAttack.MayAttack(distance))
         {
-            typeAttack = 1;
+            typeAttack = (int)TypeAttack.jump;
         }
 
         if (distance > radiusExitTarget)
@@ -133,7 +132,7 @@ public class SpitterBoomerZombie : Enemy
     IEnumerator StartFollow()
     {
         yield return new WaitForSeconds(0.3f);
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
     }
 
     public override void Dead()

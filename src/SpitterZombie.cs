@@ -35,14 +35,14 @@ public class SpitterZombie : Enemy
 
     public override void Think ()
     {
-        if (typeAttack != 0)
+        if (typeAttack != (int)TypeAttack.none)
             return;
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
         var distance = (transform.position - target.position).magnitude;
 
         if (SphereForward(defoltWeapon.distanceAttack.max) && defoltWeapon.MayAttack(distance))
-            typeAttack = 1;
+            typeAttack = (int)TypeAttack.scream;
 
         if (distance > radiusExitTarget)
             target = null;
@@ -68,7 +68,7 @@ public class SpitterZombie : Enemy
     IEnumerator StartFollow()
     {
         yield return new WaitForSeconds(0.3f);
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
     }
 
     public override void Dead()

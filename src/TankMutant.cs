@@ -52,21 +52,20 @@ public class TankMutant : Enemy
 
     public override void Think()
     {
-        if (typeAttack != 0)
+        if (typeAttack != (int)TypeAttack.none)
             return;
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
         spray.StartAnimationAttack();
 
         agent.SetDestination(target.position);
-        float distance;
-        distance = (transform.position - target.position).magnitude;
+        float distance = (transform.position - target.position).magnitude;
         bool forvard = SphereForward(10);
         if (defoltWeapon.MayAttack(distance))
         {
             if (forvard)
-                typeAttack = 2;
+                typeAttack = (int)TypeAttack.punch;
             else
-                typeAttack = 1;
+                typeAttack = (int)TypeAttack.jump;
         }
 
         if (distance > radiusExitTarget)
@@ -107,6 +106,6 @@ public class TankMutant : Enemy
     IEnumerator StartFollow()
     {
         yield return new WaitForSeconds(0.3f);
-        typeAttack = 0;
+        typeAttack = (int)TypeAttack.none;
     }
 }

@@ -503,8 +503,8 @@ public class GameUI : MonoBehaviour
     public void SetPointHUD(Vector3 vector, float damage)
     {
         // Рандомим позицию вспливашки
-        float lol = 1.2f;
-        vector += new Vector3(Random.Range(-lol, lol), Random.Range(-lol, lol), Random.Range(-lol, lol));
+        float spread = 1.2f;
+        vector += new Vector3(Random.Range(-spread, spread), Random.Range(-spread, spread), Random.Range(-spread, spread));
         PointHUD point = new PointHUD(Camera.main.WorldToScreenPoint(vector), damage);
         // Добавляем в список
         if (!points.Contains(point))
@@ -615,74 +615,74 @@ public class GameUI : MonoBehaviour
 
     public void SetGameUIChange()
     {
-        Transform transform = inventory.transform.Find("Menu").Find("Shop").Find("ShopXP").Find("Scroll").Find("Container").Find("PackItem"); 
-        transform.Find("Price").GetComponent<Text>().text = (string)"观看广告获得";
-        transform.GetComponent<Button>().onClick.AddListener(()=>transform.GetComponent<BuyBostXP>().AddBoostXP(1));
+        Transform xpPack0 = inventory.transform.Find("Menu").Find("Shop").Find("ShopXP").Find("Scroll").Find("Container").Find("PackItem"); 
+        xpPack0.Find("Price").GetComponent<Text>().text = "观看广告获得";
+        xpPack0.GetComponent<Button>().onClick.AddListener(()=>xpPack0.GetComponent<BuyBostXP>().AddBoostXP(1));
 
-        Transform transform18 = inventory.transform.Find("Menu").Find("Shop").Find("ShopXP").Find("Scroll").Find("Container").Find("PackItem (1)");
-        transform18.Find("Price").GetComponent<Text>().text = (string)"200金币";
-        transform18.GetComponent<Button>().onClick.AddListener(()=>transform18.GetComponent<BuyBostXP>().AddBoostXP(2));
+        Transform xpPack1 = inventory.transform.Find("Menu").Find("Shop").Find("ShopXP").Find("Scroll").Find("Container").Find("PackItem (1)");
+        xpPack1.Find("Price").GetComponent<Text>().text = "200金币";
+        xpPack1.GetComponent<Button>().onClick.AddListener(()=>xpPack1.GetComponent<BuyBostXP>().AddBoostXP(2));
 
 
-        Transform transform19 = inventory.transform.Find("Menu").Find("Shop").Find("ShopXP").Find("Scroll").Find("Container").Find("PackItem (2)");
-        transform19.Find("Price").GetComponent<Text>().text = (string)"400金币";
-        transform19.GetComponent<Button>().onClick.AddListener(()=>transform19.GetComponent<BuyBostXP>().AddBoostXP(3));
+        Transform xpPack2 = inventory.transform.Find("Menu").Find("Shop").Find("ShopXP").Find("Scroll").Find("Container").Find("PackItem (2)");
+        xpPack2.Find("Price").GetComponent<Text>().text = "400金币";
+        xpPack2.GetComponent<Button>().onClick.AddListener(()=>xpPack2.GetComponent<BuyBostXP>().AddBoostXP(3));
 
-        Transform transform20 = inventory.transform.Find("Menu").Find("Shop").Find("ShopXP").Find("Scroll").Find("Container").Find("PackItem (3)");
-        transform20.Find("Price").GetComponent<Text>().text = (string)"500金币";
-        transform20.GetComponent<Button>().onClick.AddListener(()=>transform20.GetComponent<BuyBostXP>().AddBoostXP(4));
+        Transform xpPack3 = inventory.transform.Find("Menu").Find("Shop").Find("ShopXP").Find("Scroll").Find("Container").Find("PackItem (3)");
+        xpPack3.Find("Price").GetComponent<Text>().text = "500金币";
+        xpPack3.GetComponent<Button>().onClick.AddListener(()=>xpPack3.GetComponent<BuyBostXP>().AddBoostXP(4));
 
-        Transform transform22 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCoins").Find("Scroll").Find("Container").Find("PackItem");
-        transform22.Find("Price").GetComponent<Text>().text = (string)"观看视频获得";
-        transform22.GetComponent<Button>().onClick.AddListener(()=>transform22.GetComponent<BuyCoins>().AddCoins( 0));
+        Transform coinsPack0 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCoins").Find("Scroll").Find("Container").Find("PackItem");
+        coinsPack0.Find("Price").GetComponent<Text>().text = "观看视频获得";
+        coinsPack0.GetComponent<Button>().onClick.AddListener(()=>coinsPack0.GetComponent<BuyCoins>().AddCoins( 0));
 
-        Transform transform23 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCoins").Find("Scroll").Find("Container").Find("PackItem (1)");
-        transform23.Find("Price").GetComponent<Text>().text = (string)"观看视频获得";
-        transform23.GetComponent<Button>().onClick.AddListener(()=>transform23.GetComponent<BuyCoins>().AddCoins( 1));
+        Transform coinsPack1 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCoins").Find("Scroll").Find("Container").Find("PackItem (1)");
+        coinsPack1.Find("Price").GetComponent<Text>().text = "观看视频获得";
+        coinsPack1.GetComponent<Button>().onClick.AddListener(()=>coinsPack1.GetComponent<BuyCoins>().AddCoins( 1));
 
-        Transform transform24 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCoins").Find("Scroll").Find("Container").Find("PackItem (2)");
-        transform24.Find("Price").GetComponent<Text>().text = (string)"观看视频获得";
-        transform24.GetComponent<Button>().onClick.AddListener(()=>transform24.GetComponent<BuyCoins>().AddCoins( 2));
+        Transform coinsPack2 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCoins").Find("Scroll").Find("Container").Find("PackItem (2)");
+        coinsPack2.Find("Price").GetComponent<Text>().text = "观看视频获得";
+        coinsPack2.GetComponent<Button>().onClick.AddListener(()=>coinsPack2.GetComponent<BuyCoins>().AddCoins( 2));
 
-        Transform transform25 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCoins").Find("Scroll").Find("Container").Find("PackItem (3)");
-        transform25.Find("Price").GetComponent<Text>().text = (string)"观看视频获得";
-        transform25.GetComponent<Button>().onClick.AddListener(()=>transform25.GetComponent<BuyCoins>().AddCoins( 3));
+        Transform coinsPack3 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCoins").Find("Scroll").Find("Container").Find("PackItem (3)");
+        coinsPack3.Find("Price").GetComponent<Text>().text = "观看视频获得";
+        coinsPack3.GetComponent<Button>().onClick.AddListener(()=>coinsPack3.GetComponent<BuyCoins>().AddCoins( 3));
 
-        Transform transform9 = inventory.transform.Find("Menu").Find("Shop").Find("ShopDefebrilator").Find("Scroll").Find("Container").Find("PackItem");
-        transform9.Find("Price").GetComponent<Text>().text = (string)"观看广告获得";
-        transform9.GetComponent<Button>().onClick.AddListener(()=>transform9.GetComponent<BuyDefibrillator>().AddDefibrillator( 1));
+        Transform defibrillatorPack0 = inventory.transform.Find("Menu").Find("Shop").Find("ShopDefebrilator").Find("Scroll").Find("Container").Find("PackItem");
+        defibrillatorPack0.Find("Price").GetComponent<Text>().text = "观看广告获得";
+        defibrillatorPack0.GetComponent<Button>().onClick.AddListener(()=>defibrillatorPack0.GetComponent<BuyDefibrillator>().AddDefibrillator( 1));
 
-        Transform transform10 = inventory.transform.Find("Menu").Find("Shop").Find("ShopDefebrilator").Find("Scroll").Find("Container").Find("PackItem (1)");
-        transform10.Find("Price").GetComponent<Text>().text = (string)"观看广告获得";
-        transform10.GetComponent<Button>().onClick.AddListener(()=>transform10.GetComponent<BuyDefibrillator>().AddDefibrillator( 2));
+        Transform defibrillatorPack1 = inventory.transform.Find("Menu").Find("Shop").Find("ShopDefebrilator").Find("Scroll").Find("Container").Find("PackItem (1)");
+        defibrillatorPack1.Find("Price").GetComponent<Text>().text = "观看广告获得";
+        defibrillatorPack1.GetComponent<Button>().onClick.AddListener(()=>defibrillatorPack1.GetComponent<BuyDefibrillator>().AddDefibrillator( 2));
 
-        Transform transform11 = inventory.transform.Find("Menu").Find("Shop").Find("ShopDefebrilator").Find("Scroll").Find("Container").Find("PackItem (2)");
-        transform11.Find("Price").GetComponent<Text>().text = (string)"200金币";
-        transform11.GetComponent<Button>().onClick.AddListener(()=>transform11.GetComponent<BuyDefibrillator>().AddDefibrillator( 3));
+        Transform defibrillatorPack2 = inventory.transform.Find("Menu").Find("Shop").Find("ShopDefebrilator").Find("Scroll").Find("Container").Find("PackItem (2)");
+        defibrillatorPack2.Find("Price").GetComponent<Text>().text = "200金币";
+        defibrillatorPack2.GetComponent<Button>().onClick.AddListener(()=>defibrillatorPack2.GetComponent<BuyDefibrillator>().AddDefibrillator( 3));
 
-        Transform transform12 = inventory.transform.Find("Menu").Find("Shop").Find("ShopDefebrilator").Find("Scroll").Find("Container").Find("PackItem (3)");
-        transform12.Find("Price").GetComponent<Text>().text = (string)"500金币";
-        transform12.GetComponent<Button>().onClick.AddListener(()=>transform12.GetComponent<BuyDefibrillator>().AddDefibrillator( 4));
+        Transform defibrillatorPack3 = inventory.transform.Find("Menu").Find("Shop").Find("ShopDefebrilator").Find("Scroll").Find("Container").Find("PackItem (3)");
+        defibrillatorPack3.Find("Price").GetComponent<Text>().text = "500金币";
+        defibrillatorPack3.GetComponent<Button>().onClick.AddListener(()=>defibrillatorPack3.GetComponent<BuyDefibrillator>().AddDefibrillator( 4));
 
         
-        Transform ShopGitf = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem");
-        ShopGitf.Find("Price").GetComponent<Text>().text = (string)"500金币";
-        ShopGitf.GetComponent<Button>().onClick.AddListener(ShopGitf.GetComponent<PackItems>().AddPack);
+        Transform casePack0 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem");
+        casePack0.Find("Price").GetComponent<Text>().text = "500金币";
+        casePack0.GetComponent<Button>().onClick.AddListener(casePack0.GetComponent<PackItems>().AddPack);
 
-        Transform ShopGitf1 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem (1)");
-        ShopGitf1.Find("Price").GetComponent<Text>().text = (string)"500金币";
-        ShopGitf1.GetComponent<Button>().onClick.AddListener(ShopGitf1.GetComponent<PackItems>().AddPack);
+        Transform casePack1 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem (1)");
+        casePack1.Find("Price").GetComponent<Text>().text = "500金币";
+        casePack1.GetComponent<Button>().onClick.AddListener(casePack1.GetComponent<PackItems>().AddPack);
 
-        Transform ShopGitf2 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem (2)");
-        ShopGitf2.Find("Price").GetComponent<Text>().text = (string)"500金币";
-        ShopGitf2.GetComponent<Button>().onClick.AddListener(ShopGitf2.GetComponent<PackItems>().AddPack);
+        Transform casePack2 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem (2)");
+        casePack2.Find("Price").GetComponent<Text>().text = "500金币";
+        casePack2.GetComponent<Button>().onClick.AddListener(casePack2.GetComponent<PackItems>().AddPack);
 
-        Transform ShopGitf3 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem (3)");
-        ShopGitf3.Find("Price").GetComponent<Text>().text = (string)"500金币";
-        ShopGitf3.GetComponent<Button>().onClick.AddListener(ShopGitf3.GetComponent<PackItems>().AddPack);
-        Transform ShopGitf4 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem (4)");
-        ShopGitf4.Find("Price").GetComponent<Text>().text = (string)"500金币";
-        ShopGitf4.GetComponent<Button>().onClick.AddListener(ShopGitf4.GetComponent<PackItems>().AddPack);
+        Transform casePack3 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem (3)");
+        casePack3.Find("Price").GetComponent<Text>().text = "500金币";
+        casePack3.GetComponent<Button>().onClick.AddListener(casePack3.GetComponent<PackItems>().AddPack);
+        Transform casePack4 = inventory.transform.Find("Menu").Find("Shop").Find("ShopCase").Find("Scroll").Find("Container").Find("PackItem (4)");
+        casePack4.Find("Price").GetComponent<Text>().text = "500金币";
+        casePack4.GetComponent<Button>().onClick.AddListener(casePack4.GetComponent<PackItems>().AddPack);
     }
 
     public void ExitGameOut() { AdsManager.Instance.exitGame(); }

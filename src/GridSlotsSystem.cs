@@ -68,26 +68,26 @@ public class GridSlotsSystem : MonoBehaviour
 
     public void AddEquipItem(FastItem obj, bool isShop = false)
     {
-        bool f = false;
+        bool placed = false;
         for (int i = 0; i < items.Count; i++)
         {
             items[i].isShop = isShop;
             if (items[i].Equals(obj))
             {
                 items[i].item.count++;
-                f = true;
+                placed = true;
                 break;
             }
 
             if (items[i].free)
             {
                 items[i].SetEquipItem(obj);
-                f = true;
+                placed = true;
                 break;
             }
         }
 
-        if (f == false)
+        if (placed == false)
         {
             for (int i = 0; i < maxColumCount; i++)
             {

@@ -66,7 +66,7 @@ public class InfoItem : MonoBehaviour
             if (inv.GetType() == typeof(PlayerInventory))
             {
                 int p = (int)(io.price * item.count * item.status / 100);
-                p = (int)(p / 2);
+                p = p / 2;
                 price.text = Convert.ToString(p);
 
             }
@@ -117,7 +117,7 @@ public class InfoItem : MonoBehaviour
 
 
         int p = (int)(item.GetItem().price * item.count * item.status / 100);
-        p = (int)(p / 2);
+        p = p / 2;
         Core.pis.coins += p;
         inv.DeleteItem(item);
         Core.hud.inventory.GetComponent<MenuGame>().getShop().shopInv.AddItem(item, true);
@@ -142,7 +142,7 @@ public class InfoItem : MonoBehaviour
 
     public void Use()
     {
-        bool f = false;
+        bool keepOpen = false;
         Core.sound.AudioTap();
 
         Core.pis.inventory.UseItem(item, true);
@@ -164,11 +164,11 @@ public class InfoItem : MonoBehaviour
             else
             {
                 item.count--;
-                f = true;
+                keepOpen = true;
                 Core.hud.inventory.GetComponent<MenuGame>().menu[1].GetComponent<InventoryMenu>().UpdateInventory();
             }
         }
-        if (!f)
+        if (!keepOpen)
             Close();
     }
 

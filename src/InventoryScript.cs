@@ -12,7 +12,7 @@ public class InventoryScript : MonoBehaviour {
     {
         foreach (ItemObject item in allItems)
         {
-            itemsByName.Add((item).name, item.prefab);
+            itemsByName.Add(item.name, item.prefab);
         }
     }
     public void Start() { 
@@ -75,8 +75,8 @@ public class InventoryScript : MonoBehaviour {
 		var types = new List<TypeItem>(typeItem);
         foreach (ItemObject item in allItems)
         {
-			int i = Core.pis.probilityDropUpAbility.GetValue(item.probability);
-            if(item.probability <= probability.max && i >= probability.min && types.Contains(item.type))
+			int dropProbability = Core.pis.probilityDropUpAbility.GetValue(item.probability);
+            if(item.probability <= probability.max && dropProbability >= probability.min && types.Contains(item.type))
             {
                 items.Add(item.GetFastItem());
             }

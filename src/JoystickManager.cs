@@ -51,9 +51,9 @@ public class DragArea : MonoBehaviour
 
     public void Drag(PointerEventData data)
     {
-        Vector3 delta = data.position - startGrag;
+        Vector2 delta = data.position - startGrag;
         startGrag = data.position;
-        direction = delta.magnitude < 10 ? Vector2.zero : (Vector2)delta.normalized;
+        direction = delta.magnitude < 10 ? Vector2.zero : delta.normalized;
     }
 
     public void EndDrag(PointerEventData data)

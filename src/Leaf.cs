@@ -87,11 +87,11 @@ public class Leaf
                     // 6 and Height = 12 − 0 − 6 − 1 = 5, so r gets a Down marker at (5,11).
                     int Height = r.position.y - position.y - height - 1;
 
-                    Rectangle r1 = CreateRectangle(X, Y, 1, Height, dir);
+                    Rectangle hall = CreateRectangle(X, Y, 1, Height, dir);
 
-                    if (r1 != null)
+                    if (hall != null)
                     {
-                        halls.Add(r1);
+                        halls.Add(hall);
                         r.halls.Add(new Rectangle(X, Height + Y, 1, 1, Direction.Down));
                     }
                 }
@@ -105,11 +105,11 @@ public class Leaf
                     // marker sits at y 7.
                     int Height = position.y - (r.position.y + r.height) - 1;
 
-                    Rectangle r1 = CreateRectangle(X, Y, 1, Height, dir);
+                    Rectangle hall = CreateRectangle(X, Y, 1, Height, dir);
 
-                    if (r1 != null)
+                    if (hall != null)
                     {
-                        halls.Add(r1);
+                        halls.Add(hall);
                         r.halls.Add(new Rectangle(X, r.position.y + r.height + 1, 1, 1, Direction.Up));
                     }
                 }
@@ -118,14 +118,14 @@ public class Leaf
                 {
                     int X = position.x;
                     int Y = position.y + height / 2;
-                    int Width = r.position.x + r.width;
+                    int neighbourRight = r.position.x + r.width;
 
-                    Rectangle r1 = CreateRectangle(X, Y, X - Width, 1, dir);
+                    Rectangle hall = CreateRectangle(X, Y, X - neighbourRight, 1, dir);
 
-                    if (r1 != null)
+                    if (hall != null)
                     {
-                        halls.Add(r1);
-                        r.halls.Add(new Rectangle(Width + 1, Y, 1, 1, Direction.Right));
+                        halls.Add(hall);
+                        r.halls.Add(new Rectangle(neighbourRight + 1, Y, 1, 1, Direction.Right));
                     }
                 }
                 break;
@@ -133,17 +133,17 @@ public class Leaf
                 {
                     int X = position.x + width;
                     int Y = position.y + height / 2;
-                    // For Right, this local holds r's x position. With this room at x 0 and width
+                    // For Right, with this room at x 0 and width
                     // 10, and r at x 15, the hall starts at X = 10 with width 15 − 10 − 1 = 4, and
                     // r gets a Left marker at x 14.
-                    int Height = r.position.x;
+                    int neighbourX = r.position.x;
 
-                    Rectangle r1 = CreateRectangle(X, Y, Height - X - 1, 1, dir);
+                    Rectangle hall = CreateRectangle(X, Y, neighbourX - X - 1, 1, dir);
 
-                    if (r1 != null)
+                    if (hall != null)
                     {
-                        halls.Add(r1);
-                        r.halls.Add(new Rectangle(Height - 1, Y, 1, 1, Direction.Left));
+                        halls.Add(hall);
+                        r.halls.Add(new Rectangle(neighbourX - 1, Y, 1, 1, Direction.Left));
                     }
                 }
                 break;

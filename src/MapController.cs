@@ -78,8 +78,7 @@ public class MapController : MonoBehaviour
         }
         for (int i = 0; i < maxMission.GetInt(); i++)
         {
-            ShelterMap sheltereMap = GetMission();
-            maps.Add(sheltereMap);
+            maps.Add(GetMission());
         }
 
     }

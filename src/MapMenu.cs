@@ -33,25 +33,25 @@ public class MapMenu : MonoBehaviour {
             {
                 rooms.Add(room);
                 var clone = Instantiate(miniMap.tile, containerRoom);
-                clone.GetComponent<RectTransform>().sizeDelta = new Vector2((float)room.leaf.width, (float)room.leaf.height) * miniMap.offsetTile;
+                clone.GetComponent<RectTransform>().sizeDelta = new Vector2(room.leaf.width, room.leaf.height) * miniMap.offsetTile;
                 clone.GetComponent<RectTransform>().localPosition = new Vector2(room.transform.localPosition.x, room.transform.localPosition.z) * miniMap.offsetRoom;
                 if (room.roomSetting.config.spriteOnMap != null)
                 {
-                  GameObject sp=  Instantiate(miniMap.TileImage,clone.transform);
-                    sp.GetComponent<Image>().sprite = room.roomSetting.config.spriteOnMap;
-                    sp.transform.localPosition = Vector3.zero;
+                  GameObject icon=  Instantiate(miniMap.TileImage,clone.transform);
+                    icon.GetComponent<Image>().sprite = room.roomSetting.config.spriteOnMap;
+                    icon.transform.localPosition = Vector3.zero;
                     
                 }
                 foreach (Rectangle hall in room.leaf.halls)
                 {
-                    var c1 = Instantiate(miniMap.tile, containerRoom);
-                    c1.GetComponent<RectTransform>().sizeDelta = new Vector2((float)hall.right, (float)hall.bottom) * miniMap.offsetTile;
-                    c1.GetComponent<RectTransform>().localPosition = new Vector2(hall.GetCenter().x, hall.GetCenter().z) * Core.proceduralGenerate.offsetTile * miniMap.offsetRoom;
+                    var hallTile = Instantiate(miniMap.tile, containerRoom);
+                    hallTile.GetComponent<RectTransform>().sizeDelta = new Vector2(hall.right, hall.bottom) * miniMap.offsetTile;
+                    hallTile.GetComponent<RectTransform>().localPosition = new Vector2(hall.GetCenter().x, hall.GetCenter().z) * Core.proceduralGenerate.offsetTile * miniMap.offsetRoom;
                 }
                 foreach (Transform item in room.lootObject)
                 {
-                    var c1 = Instantiate(miniMap.LootImage, containerRoom);
-                    c1.GetComponent<RectTransform>().localPosition = new Vector2(item.position.x, item.position.z) * miniMap.offsetRoom;
+                    var lootTile = Instantiate(miniMap.LootImage, containerRoom);
+                    lootTile.GetComponent<RectTransform>().localPosition = new Vector2(item.position.x, item.position.z) * miniMap.offsetRoom;
                 }
             }
         }

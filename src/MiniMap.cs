@@ -23,26 +23,26 @@ public class MiniMap : MonoBehaviour {
         {
             rooms.Add(room);
             var clone = Instantiate(tile,containerTile);
-            clone.GetComponent<RectTransform>().sizeDelta = new Vector2((float)room.leaf.width, (float)room.leaf.height) * offsetTile; ;
+            clone.GetComponent<RectTransform>().sizeDelta = new Vector2(room.leaf.width, room.leaf.height) * offsetTile;
             clone.GetComponent<RectTransform>().localPosition = new Vector2(room.transform.localPosition.x,room.transform.localPosition.z) * offsetRoom;
             if (room.roomSetting.config.spriteOnMap != null)
             {
-                GameObject sp = Instantiate(TileImage, clone.transform);
-                sp.GetComponent<Image>().sprite = room.roomSetting.config.spriteOnMap;
-                sp.transform.localPosition = Vector3.zero;
+                GameObject icon = Instantiate(TileImage, clone.transform);
+                icon.GetComponent<Image>().sprite = room.roomSetting.config.spriteOnMap;
+                icon.transform.localPosition = Vector3.zero;
 
             }
 
             foreach (Rectangle hall in room.leaf.halls)
             {
-                var c1 = Instantiate(tile, containerTile);
-                c1.GetComponent<RectTransform>().sizeDelta = new Vector2((float)hall.right, (float)hall.bottom)* offsetTile;
-                c1.GetComponent<RectTransform>().localPosition = new Vector2(hall.GetCenter().x, hall.GetCenter().z) * Core.proceduralGenerate.offsetTile * offsetRoom;
+                var hallTile = Instantiate(tile, containerTile);
+                hallTile.GetComponent<RectTransform>().sizeDelta = new Vector2(hall.right, hall.bottom)* offsetTile;
+                hallTile.GetComponent<RectTransform>().localPosition = new Vector2(hall.GetCenter().x, hall.GetCenter().z) * Core.proceduralGenerate.offsetTile * offsetRoom;
             }
             foreach (Transform item in room.lootObject)
             {
-                var c1 = Instantiate(LootImage, containerTile);
-                c1.GetComponent<RectTransform>().localPosition = new Vector2(item.position.x, item.position.z) * offsetRoom;
+                var lootTile = Instantiate(LootImage, containerTile);
+                lootTile.GetComponent<RectTransform>().localPosition = new Vector2(item.position.x, item.position.z) * offsetRoom;
             }
         }
     }

@@ -149,14 +149,14 @@ public class AdvancedMergeMesh : MonoBehaviour
 		}
 		else
 		{
-			foreach (MeshRenderer mesh in renderers)
+			foreach (MeshRenderer curRenderer in renderers)
 			{
-				if(mesh.transform == transform)continue;
-				if(mesh.gameObject.layer != 12)continue;
+				if(curRenderer.transform == transform)continue;
+				if(curRenderer.gameObject.layer != 12)continue;
 				if(disactiveAll)
-					mesh.gameObject.SetActive(false);
+					curRenderer.gameObject.SetActive(false);
 				else
-					Destroy(mesh.gameObject);
+					Destroy(curRenderer.gameObject);
 			}
 		}
 

@@ -36,7 +36,7 @@ public class Barrel : Photon.MonoBehaviour, IDamage
     [PunRPC]
     public void _Explode()
     {
-        Explode ex = Instantiate(boom, transform.position, Quaternion.identity).GetComponent<Explode>();
+        Explode ex = Instantiate(boom, transform.position, Quaternion.identity);
         ex.OnExplode(damage, null);
 
         Core.sound.PlayOneShot(clipLaunch);

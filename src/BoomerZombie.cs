@@ -59,13 +59,12 @@ public class BoomerZombie : Enemy
         }
         typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
-        float distance;
-        distance = (transform.position - target.position).magnitude;
-        bool f = RayForward(5);
+        float distance = (transform.position - target.position).magnitude;
+        bool forward = RayForward(5);
 
         if (defoltWeapon.MayAttack(distance))
         {
-            if (f)
+            if (forward)
             {
                 typeAttack = (int)TypeAttack.punch;
             }

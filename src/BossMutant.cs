@@ -95,8 +95,7 @@ public class BossMutant : Enemy
         }
         typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
-        float distance;
-        distance = (transform.position - target.position).magnitude;
+        float distance = (transform.position - target.position).magnitude;
         bool fw = SphereForward(10);
 
         if (fw && defoltWeapon.MayAttack(distance))
@@ -130,8 +129,8 @@ public class BossMutant : Enemy
     /// </summary>
     private void ThrowHook()
     {
-        Vector3 n = (target.position - transform.position).normalized;
-        hookWeapon.StartHook(target.position + new Vector3(0, 1.5f, 0) + n, this);
+        Vector3 direction = (target.position - transform.position).normalized;
+        hookWeapon.StartHook(target.position + new Vector3(0, 1.5f, 0) + direction, this);
         attackState = Hooking;
     }
 

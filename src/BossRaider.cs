@@ -61,7 +61,7 @@ public class BossRaider : SimpleRaider
 
     public Enemy.AttackSetting handAttack;
     public GameObject granadePref;
-    Grenade granadeGO;
+    Grenade granade;
     public float timeShooting = 10;
 
     public float timeThrow = 5;
@@ -245,7 +245,7 @@ public class BossRaider : SimpleRaider
     public void Throw()
     {
         Core.sound.PlayOneShot(throwingGranadeClip);
-        granadeGO.ThrowGranade(transform.forward * 0.35f, 10, this);
+        granade.ThrowGranade(transform.forward * 0.35f, 10, this);
     }
 
     /// <summary>
@@ -254,8 +254,8 @@ public class BossRaider : SimpleRaider
     public void InstantiateGranade()
     {
         var hand = anim.GetBoneTransform(HumanBodyBones.RightHand);
-        granadeGO = Instantiate(granadePref, hand.position, hand.rotation).GetComponent<Grenade>();
-        granadeGO.transform.SetParent(handAttack.weaponsGO[0].transform);
+        granade = Instantiate(granadePref, hand.position, hand.rotation).GetComponent<Grenade>();
+        granade.transform.SetParent(handAttack.weaponsGO[0].transform);
     }
 
     /// <summary>
@@ -263,7 +263,7 @@ public class BossRaider : SimpleRaider
     /// </summary>
     public void EndThrowGranads()
     {
-        if (granadeGO != null)
+        if (granade != null)
         {
             Throw();
         }

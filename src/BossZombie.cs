@@ -82,8 +82,7 @@ public class BossZombie : Enemy
             return;
         typeAttack = (int)TypeAttack.none;
         agent.SetDestination(target.position);
-        float distance;
-        distance = (transform.position - target.position).magnitude;
+        float distance = (transform.position - target.position).magnitude;
         bool fw = SphereForward(10);
 
         if (defoltWeapon.MayAttack(distance))

@@ -10,7 +10,7 @@ public class Bullet : MonoBehaviour
     public AudioMix clipWall;
     public AudioMix clipEnemy;
     public AudioMix clipLaunch;
-    private bool istrue = false;
+    private bool hasHit = false;
     private float timeOffset = 0;
 
     public LayerMask mask;
@@ -55,9 +55,9 @@ public class Bullet : MonoBehaviour
 
     void OnCollisionEnter(Collision collision)
     {
-        if (!istrue)
+        if (!hasHit)
         {
-            istrue = true;
+            hasHit = true;
             Explode ex;
             if (launcher)
             {

@@ -16,8 +16,8 @@ public class CreateRoomMenu : MonoBehaviour
         }
 
         Core.sound.AudioTap();
-        int nn = nnplayers.value + 2;
-        Core.online.CreateRoom(nameRoom.text, (byte)nn, passwordField.text);
+        int maxPlayers = nnplayers.value + 2;
+        Core.online.CreateRoom(nameRoom.text, (byte)maxPlayers, passwordField.text);
        
     }
 

@@ -43,8 +43,7 @@ public class DefibrillatorMenu : MonoBehaviour
 
 	public void UseADS()
 	{
-		DateTime dataNet = TimeManager.DataNet;
-		DateTime dateTime = dataNet.AddHours(2.0);
+		DateTime dateTime = TimeManager.DataNet.AddHours(2.0);
 		// Saved as text under the TimeADS key; for example, a network time of 10:00 stores 12:00.
 		PlayerPrefs.SetString("TimeADS", dateTime.ToString());
 		Core.hud.CloseDead();

@@ -84,10 +84,10 @@ public class DialogueShelterMap : MonoBehaviour
 			}
 		}
 		this.shelter = shelter;
-		TimeMap timeMap = MapController.instance.TimeRun(shelter);
-		this.timeRun.text = timeMap.Minutes + "m " + timeMap.Seconds + "s";
-		TimeMap timeMap2 = MapController.instance.TimeGo(shelter);
-		this.timeGo.text = timeMap2.Minutes + "m " + timeMap2.Seconds + "s";
+		TimeMap runTime = MapController.instance.TimeRun(shelter);
+		this.timeRun.text = runTime.Minutes + "m " + runTime.Seconds + "s";
+		TimeMap goTime = MapController.instance.TimeGo(shelter);
+		this.timeGo.text = goTime.Minutes + "m " + goTime.Seconds + "s";
 		int price = MapController.instance.GetPrice(shelter);
 		this.price.text = price.ToString();
 		// When energy cannot cover the price, the run time and run button are hidden, leaving

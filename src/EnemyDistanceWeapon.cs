@@ -56,10 +56,10 @@ public class EnemyDistanceWeapon : MonoBehaviour, IEnemyWeapon
         AudioAttack();
         for (int i = weaponSetting.curentBullet, j = 0; j < i; j++)
         {
-            Bullet b = Instantiate(weaponSetting.bullet.gameObject, pointShot.position, Quaternion.identity).GetComponent<Bullet>();
-            Vector3 d = transform.forward;
-            d = Vector.Rotate(d, Random.Range(-weaponSetting.scatter, weaponSetting.scatter));
-            b.ActiveBullet(d * weaponSetting.speedBullet, (int)weaponSetting.damage.GetCount(), nps);
+            Bullet bullet = Instantiate(weaponSetting.bullet, pointShot.position, Quaternion.identity).GetComponent<Bullet>();
+            Vector3 direction = transform.forward;
+            direction = Vector.Rotate(direction, Random.Range(-weaponSetting.scatter, weaponSetting.scatter));
+            bullet.ActiveBullet(direction * weaponSetting.speedBullet, (int)weaponSetting.damage.GetCount(), nps);
         }
         clips--;
         if(clips == 0)

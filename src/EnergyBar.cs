@@ -14,8 +14,8 @@ public class EnergyBar : MonoBehaviour
         if (!PlayerPrefs.HasKey("TimeNowExit")) return;
         DateTime timeNow = System.DateTime.Now;
         DateTime timeSave = DateTime.Parse(PlayerPrefs.GetString("TimeNowExit"));
-        TimeSpan round = TimeSpan.Parse(PlayerPrefs.GetString("TimeEnergyFull"));
-        if (timeNow > timeSave + round)
+        TimeSpan timeToFull = TimeSpan.Parse(PlayerPrefs.GetString("TimeEnergyFull"));
+        if (timeNow > timeSave + timeToFull)
         {
             Core.pis.energy = 100;
         }
@@ -47,8 +47,8 @@ public class EnergyBar : MonoBehaviour
     {
         DateTime timeNow = System.DateTime.Now;
         PlayerPrefs.SetString("TimeNowExit", timeNow.ToString());
-        TimeSpan round = new TimeSpan(0, timeEn.Minutes, timeEn.Seconds);
-        PlayerPrefs.SetString("TimeEnergyFull", round.ToString());
+        TimeSpan timeToFull = new TimeSpan(0, timeEn.Minutes, timeEn.Seconds);
+        PlayerPrefs.SetString("TimeEnergyFull", timeToFull.ToString());
     }
     public void OnDisable()
     {

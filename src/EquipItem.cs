@@ -149,15 +149,15 @@ public class EquipItem : MonoBehaviour, IPointerClickHandler
 
     public void OnPointerClick(PointerEventData eventData)
     {
-        var t = eventData.clickTime;
-        if (Mathf.Abs(t - lastTimeClick) < 0.5f)
+        var clickTime = eventData.clickTime;
+        if (Mathf.Abs(clickTime - lastTimeClick) < 0.5f)
         {
             DoubleClick();
             lastTimeClick = 0;
         }
         else
         {
-            lastTimeClick = t;
+            lastTimeClick = clickTime;
         }
     }
 }

@@ -14,11 +14,11 @@ public class FileController
 
     string path;
 
-    RoomContainerList t;
+    RoomContainerList rooms;
 
-    public FileController(RoomContainerList _t, string name)
+    public FileController(RoomContainerList rooms, string name)
     {
-        t = _t;
+        this.rooms = rooms;
 
         path = Application.streamingAssetsPath + "/" + name + ".bytes";
     }
@@ -31,7 +31,7 @@ public class FileController
 
     public void Save()
     {
-        byte[] data = ObjectToByteArray(t);
+        byte[] data = ObjectToByteArray(rooms);
 
         File.WriteAllBytes(path, data);
         Debug.Log("Save class " + path);
@@ -44,10 +44,10 @@ public class FileController
             return null;
 
         byte[] data = File.ReadAllBytes(path);
-        t = ByteArrayToObject(data);
+        rooms = ByteArrayToObject(data);
 
         Debug.Log("Load class");
-        return t;
+        return rooms;
     }
 
     byte[] ObjectToByteArray(RoomContainerList obj)
@@ -69,8 +69,6 @@ public class FileController
         BinaryFormatter binForm = new BinaryFormatter();
         memStream.Write(arrBytes, 0, arrBytes.Length);
         memStream.Seek(0, SeekOrigin.Begin);
-        RoomContainerList obj = (RoomContainerList)binForm.Deserialize(memStream);
-
-        return obj;
+        return (RoomContainerList)binForm.Deserialize(memStream);
     }
 }

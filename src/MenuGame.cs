@@ -24,7 +24,7 @@ public class MenuGame : MonoBehaviour {
         for (int i = 0; i < buttonHead.Length; i++)
         {
             Toggle t = buttonHead[i];
-            t.onValueChanged.AddListener((A_1) =>
+            t.onValueChanged.AddListener((isOn) =>
             {
                 Filter(t);
             });
@@ -80,18 +80,18 @@ public class MenuGame : MonoBehaviour {
     }
     public void Filter(Toggle t)
     {
-        bool v = false;
+        bool anyMenuOpen = false;
         for (int i = 0; i < buttonHead.Length; i++)
         {
 
             if (menu[i].gameObject.activeSelf)
             {
-                v = true;
+                anyMenuOpen = true;
                 break;
             }
 
         }
-        if (v)
+        if (anyMenuOpen)
         {
             AdsManager.Instance.playNativeAds(null, "", AdsManager.NATIVE_TYPE_INDEX.NATIVE_INDEX1);
         }

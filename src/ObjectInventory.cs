@@ -48,7 +48,7 @@ public class ObjectInventory : BaseInventory, IUsable
     public override void Start()
     {
         
-        if ((bool)GetComponent<FastItemGenerateConfig>())
+        if (GetComponent<FastItemGenerateConfig>())
         {
            itemConfig= GetComponent<FastItemGenerateConfig>();    
         }
@@ -81,8 +81,7 @@ public class ObjectInventory : BaseInventory, IUsable
                 {
                     continue;
                 }
-                int sum1= Core.pis.probilityDropUpAbility.GetValue(itemConfig.items[l].probability);
-                sum += sum1;
+                sum += Core.pis.probilityDropUpAbility.GetValue(itemConfig.items[l].probability);
                 if (probability<= sum)
                 {
                     FastItem item = itemConfig.items[l].GetFastItem();
@@ -112,8 +111,7 @@ public class ObjectInventory : BaseInventory, IUsable
             {
                 continue;
             }
-            int sum1 = Core.pis.probilityDropUpAbility.GetValue(item.probability);
-            sum += sum1;
+            sum += Core.pis.probilityDropUpAbility.GetValue(item.probability);
         }
         return sum;
     }
@@ -121,7 +119,7 @@ public class ObjectInventory : BaseInventory, IUsable
     {
         if (Core.player.PlayerStates != Player.States.Defolt)
             return;
-        if ((bool)GetComponent<InventoryNetwork>())
+        if (GetComponent<InventoryNetwork>())
         { 
             GetComponent<InventoryNetwork>().SetBusy(true);
         }

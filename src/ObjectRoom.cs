@@ -50,9 +50,7 @@ public class ObjectRoom
     {
         int i = UnityEngine.Random.Range(0, verius.Length);
 
-        ProceduralGameObject obj = new ProceduralGameObject(index, i, pos, rot);
-
-        return obj;
+        return new ProceduralGameObject(index, i, pos, rot);
     }
     
 }

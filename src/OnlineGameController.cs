@@ -151,11 +151,11 @@ public class OnlineGameController : Photon.MonoBehaviour {
 
     public void RefreshPlayersTable()
     {
-        GameObject[] ps = GameObject.FindGameObjectsWithTag("Player");
+        GameObject[] playerObjects = GameObject.FindGameObjectsWithTag("Player");
         int nnplayers = PhotonNetwork.room.PlayerCount;
-        for (int i = 0; i < ps.Length; i++)
+        for (int i = 0; i < playerObjects.Length; i++)
         {
-            Player p = ps[i].GetComponent<Player>();
+            Player p = playerObjects[i].GetComponent<Player>();
             if (p != null)
             {
                 if (p.photonView.owner != null)
@@ -174,9 +174,9 @@ public class OnlineGameController : Photon.MonoBehaviour {
             playersInfo[i].id = p.photonView.viewID;
             playersInfo[i].player = p;
         }
-        int[] k = new int[nnplayers];
-        for (int i = 0; i < nnplayers; i++) { k[i] = playersInfo[i].id; }
-        Array.Sort(k, playersInfo);
+        int[] viewIds = new int[nnplayers];
+        for (int i = 0; i < nnplayers; i++) { viewIds[i] = playersInfo[i].id; }
+        Array.Sort(viewIds, playersInfo);
         Array.Reverse(playersInfo);
     }
 

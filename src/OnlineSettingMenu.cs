@@ -26,26 +26,26 @@ public class OnlineSettingMenu : MonoBehaviour
     {
         count.text = PhotonNetwork.playerList.Length + " / " + PhotonNetwork.room.MaxPlayers;
 
-        PlayerInfo[] player = Core.onlineGame.playersInfo;
+        PlayerInfo[] players = Core.onlineGame.playersInfo;
 
         // The loop runs to the longer of the two lists. With 3 players and 5 rows, rows 0–2 are
         // refilled and shown and rows 3–4 are hidden. With 5 players and 3 rows, two new rows are
         // instantiated and added.
-        int max = Mathf.Max(player.Length, playerLists.Count);
+        int max = Mathf.Max(players.Length, playerLists.Count);
 
         for (int i = 0; i < max; i++)
         {
-            if (player.Length > i && playerLists.Count > i)
+            if (players.Length > i && playerLists.Count > i)
             {
-                playerLists[i].SetPayerList(player[i], this);
+                playerLists[i].SetPayerList(players[i], this);
                 playerLists[i].gameObject.SetActive(true);
                 
-            }else if (player.Length > i && playerLists.Count <= i)
+            }else if (players.Length > i && playerLists.Count <= i)
             {
                 PlayerList playerList = Instantiate(playerListPref, container).GetComponent<PlayerList>();
-                playerList.SetPayerList(player[i], this);
+                playerList.SetPayerList(players[i], this);
                 playerLists.Add(playerList);
-            } else if(player.Length <= i && playerLists.Count > i)
+            } else if(players.Length <= i && playerLists.Count > i)
             {
                 playerLists[i].gameObject.SetActive(false);
             }

@@ -58,15 +58,15 @@ public class OtherCombineInventory : IUsable
     public List<FastItem> items()
     {
        
-        List<FastItem> its = new List<FastItem>();
+        List<FastItem> allItems = new List<FastItem>();
         foreach (var inv in inventories)
         {
             foreach (var item in inv.items)
             {
-                its.Add(item);
+                allItems.Add(item);
             }
         }
-        return its;
+        return allItems;
     }
     
     public string nameShow

@@ -422,8 +422,8 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
         targetNPS = FindTargetForAttack(moveDirection.normalized);
         if (targetNPS != null)
         {
-            Vector3 temporary = transform.InverseTransformDirection(moveDirection.normalized);
-            moveAnim = Vector3.Lerp(moveAnim, temporary, Time.deltaTime * 3);
+            Vector3 localDirection = transform.InverseTransformDirection(moveDirection.normalized);
+            moveAnim = Vector3.Lerp(moveAnim, localDirection, Time.deltaTime * 3);
             AnimSetFloat("_x", moveAnim.x);
             AnimSetFloat("_y", moveAnim.z);
         }
@@ -660,8 +660,6 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
         }
 
         timeFind = Time.time + timeUpdateFindTarget;
-        if (target != null)
-            return target;
         return target;
     }
     bool DotWithTarget(Transform target)
@@ -685,8 +683,8 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
         }
         bool raycast = false;
         RaycastHit hit;
-        Vector3 point = (target.position - transform.position).normalized;
-        Physics.Raycast(transform.position, point, out hit, (int)targetMask);
+        Vector3 direction = (target.position - transform.position).normalized;
+        Physics.Raycast(transform.position, direction, out hit, (int)targetMask);
         int hitLayer = 1 << hit.transform.gameObject.layer;
         if (((int)targetMask & hitLayer) == hitLayer)
             raycast = true;
@@ -746,9 +744,9 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
             }
             if (PlayerStates == States.Attack)
             {
-                Vector3 temporary = transform.InverseTransformDirection(moveDirection);
-                AnimSetFloat("_x", temporary.x);
-                AnimSetFloat("_y", temporary.z);
+                Vector3 localDirection = transform.InverseTransformDirection(moveDirection);
+                AnimSetFloat("_x", localDirection.x);
+                AnimSetFloat("_y", localDirection.z);
             }
             else
             {
@@ -780,8 +778,8 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
             if (directionWeapon != Vector2.zero)
             {
                 Vector3 temp = new Vector3(directionWeapon.x, 0, directionWeapon.y);
-                Vector3 tempPos = pivotCam.transform.TransformDirection(temp.normalized);
-                Rotation(tempPos, 3f);
+                Vector3 aimDirection = pivotCam.transform.TransformDirection(temp.normalized);
+                Rotation(aimDirection, 3f);
             }
         }
     }
@@ -913,27 +911,27 @@ public class Player : Photon.MonoBehaviour, IHealth, IDamage
         weapon.setChoose(item);
     }
     [PunRPC]
-    public void _ChangeWeapon(byte[] i)
+    public void _ChangeWeapon(byte[] bytes)
     {
-        FastItem item = Core.FromByteArray<FastItem>(i);
+        FastItem item = Core.FromByteArray<FastItem>(bytes);
         weapon.setChoose(item);
     }
     public void ChangeClothes(int id, FastItem item)
     {
-        byte[] i = Core.ToByteArray(item);
+        byte[] bytes = Core.ToByteArray(item);
         if (PhotonNetwork.inRoom)
         {
-            photonView.RPC("_ChangeClothes", PhotonTargets.AllBuffered, id, i);
+            photonView.RPC("_ChangeClothes", PhotonTargets.AllBuffered, id, bytes);
         }
         else
         {
-            _ChangeClothes(id, i);
+            _ChangeClothes(id, bytes);
         }
     }
     [PunRPC]
-    public void _ChangeClothes(int id, byte[] i)
+    public void _ChangeClothes(int id, byte[] bytes)
     {
-        FastItem item = Core.FromByteArray<FastItem>(i);
+        FastItem item = Core.FromByteArray<FastItem>(bytes);
         if (item.Equals(FastItem.none))
         {
             if (clothes[id] != null)

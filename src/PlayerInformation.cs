@@ -217,16 +217,16 @@ public class PlayerInformationStatic : MonoBehaviour {
         return abilities;
     }
     /// <summary>
-    /// Walks only ab.Length entries, so a shorter array (such as the empty one a new PlayerStatic
+    /// Walks only levels.Length entries, so a shorter array (such as the empty one a new PlayerStatic
     /// holds) leaves the remaining abilities as they are. Each assigned ability is refreshed with
     /// Update.
     /// </summary>
-    public void SetAbilities(int[] ab)
+    public void SetAbilities(int[] levels)
     {
         List<CustomAbility> abilities = GetAbilities();
-        for (int i = 0; i < ab.Length; i++)
+        for (int i = 0; i < levels.Length; i++)
         {
-            abilities[i].curent = ab[i];
+            abilities[i].curent = levels[i];
             abilities[i].Update();
         }
     }
@@ -234,24 +234,22 @@ public class PlayerInformationStatic : MonoBehaviour {
     public int GetScoreNextLevel()
     {
         int level = this.level.Value;
-        int sumRecord = (int)(s1 + (level - 1) * d + level * (level - 1) * 10);
-        return sumRecord;
+        return (int)(s1 + (level - 1) * d + level * (level - 1) * 10);
     }
     /// <summary>
     /// Score doubles while a boost is active and counts toward both the level score and the
     /// lifetime countScore. At most one level-up happens per call: with a threshold of 200 and a
     /// score of 190, adding 15 gives 205, and LevelUp leaves 5 with the next threshold at 230.
     /// </summary>
-    public void PlusScore(int s)
+    public void PlusScore(int points)
     {
         if (GetBoost())
         {
-            s *= 2;
+            points *= 2;
         }
-        score += s;
-        countScore += s;
-        int sumRecord = scoreNextLevel;
-        if (sumRecord <= score.Value)
+        score += points;
+        countScore += points;
+        if (scoreNextLevel <= score.Value)
         {//достижение нового уровня
             LevelUp();
         }
@@ -297,8 +295,7 @@ public class PlayerInformationStatic : MonoBehaviour {
     /// </summary>
     public DateTime GetBoostTime()
     {
-        DateTime bt = DateTime.Parse(boostTime);
-        return bt;
+        return DateTime.Parse(boostTime);
     }
     public void SetBoostTime(DateTime date)
     {
@@ -450,8 +447,7 @@ public class PlayerInformationStatic : MonoBehaviour {
     }
     public static JsonCore.JsonController GetJsonController()
     {
-        JsonCore.JsonController json = new JsonCore.JsonController(key, password);
-        return json;
+        return new JsonCore.JsonController(key, password);
     }
     /// <summary>
     /// The player's fields are restored before mail's WaitStart runs.

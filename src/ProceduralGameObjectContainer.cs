@@ -23,8 +23,7 @@ public class ProceduralGameObjectContainer : MonoBehaviour
 
     public int GetObject()
     {
-        int i = UnityEngine.Random.Range(0, verius.Length);
-        return i;
+        return UnityEngine.Random.Range(0, verius.Length);
     }
 
 }

@@ -40,8 +40,7 @@ public class ProceduralGenerate : Photon.MonoBehaviour
     public string nextFloor;
     public int GetRandomSetEnemy()
     {
-        var len = Random.Range(0, enemySet.Count);
-        return len;
+        return Random.Range(0, enemySet.Count);
     }
     
 
@@ -114,22 +113,22 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             new Point(pos.x, pos.y + offsetLeafs),
             new Point(pos.x, pos.y - offsetLeafs)
         };
-        foreach (var roomF in rooms)
+        foreach (var otherRoom in rooms)
         {
-            if (room == roomF)
+            if (room == otherRoom)
                 continue;
-            var posF = roomF.leaf.position;
+            var otherPos = otherRoom.leaf.position;
             var isNear = false;
             for (int i = 0; i < points.Length; i++)
             {
-                if (posF.x == points[i].x && posF.y == points[i].y)
+                if (otherPos.x == points[i].x && otherPos.y == points[i].y)
                 {
                     isNear = true;
                     break;
                 }
                 isNear = false;
             }
-            roomF.SetActive(isNear);
+            otherRoom.SetActive(isNear);
         }
 
     }
@@ -343,16 +342,16 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             CreateSubMesh(planesObject, true);
             //Создаем проходы(ходы) между комнатами
             l.hallsGo = new GameObject[l.halls.Count];
-            foreach (Rectangle hh in l.halls)
+            foreach (Rectangle hall in l.halls)
             {
-                if (hh.TrueRectangle())
+                if (hall.TrueRectangle())
                 {
-                    var index = l.halls.IndexOf(hh);
+                    var index = l.halls.IndexOf(hall);
 
                     l.hallsGo[index] = CreateEmptyObject("Hall " + index,l.roomGO.transform);
-                    for (int i = hh.left; i < hh.left + hh.right; i++)
+                    for (int i = hall.left; i < hall.left + hall.right; i++)
                     {
-                        for (int j = hh.top; j < hh.top + hh.bottom; j++)
+                        for (int j = hall.top; j < hall.top + hall.bottom; j++)
                         {
                             GameObject obj = Instantiate(planePref, new Vector3(i * offsetTile, 0, j * offsetTile),
                                 Quaternion.identity);
@@ -452,11 +451,11 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             for (int i = l.position.x; i < l.position.x + l.width; i++)
                 for (int j = l.position.y; j < l.position.y + l.height; j++)
                     wordGrid[i, j] = 1;
-            foreach (Rectangle hh in l.halls)
+            foreach (Rectangle hall in l.halls)
             {
-                for (int i = hh.left; i < hh.left + hh.right; i++)
+                for (int i = hall.left; i < hall.left + hall.right; i++)
                 {
-                    for (int j = hh.top; j < hh.top + hh.bottom; j++)
+                    for (int j = hall.top; j < hall.top + hall.bottom; j++)
                     {
                         wordGrid[i, j] = 1;
                     }
@@ -464,7 +463,7 @@ public class ProceduralGenerate : Photon.MonoBehaviour
             }
 
         }
-        var groups = CreateEmptyObject("Grounds", Vector3.zero);
+        var grounds = CreateEmptyObject("Grounds", Vector3.zero);
         //Спавн земли и водного фона
         for (int i = -10; i < maxX + 10; i++)
             for (int j = -10; j < maxY + 10; j++)
@@ -472,20 +471,20 @@ public class ProceduralGenerate : Photon.MonoBehaviour
                 if (i < 0 || i >= maxX) //Водный фон
                 {
                     GameObject obj = Instantiate(groundPref, new Vector3(i * offsetTile, 4.51f, j * offsetTile), Quaternion.identity);
-                    obj.transform.SetParent(groups.transform);
+                    obj.transform.SetParent(grounds.transform);
                 }
                 else if (j < 0 || j >= maxY)
                 {
                     GameObject obj = Instantiate(groundPref, new Vector3(i * offsetTile, 4.51f, j * offsetTile), Quaternion.identity);
-                    obj.transform.SetParent(groups.transform);
+                    obj.transform.SetParent(grounds.transform);
                 }
                 else if (wordGrid[i, j] == 0) // Земля
                 {
                     GameObject obj = Instantiate(groundPref, new Vector3(i * offsetTile, 4.51f, j * offsetTile), Quaternion.identity);
-                    obj.transform.SetParent(groups.transform);
+                    obj.transform.SetParent(grounds.transform);
                 }
             }
-        CreateSubMesh(groups, true);
+        CreateSubMesh(grounds, true);
     }
 
 
@@ -533,32 +532,32 @@ public class ProceduralGenerate : Photon.MonoBehaviour
                 }
 
             }
-        foreach (Rectangle hh in l.halls)
+        foreach (Rectangle hall in l.halls)
         {
-            if (hh.TrueRectangle())
+            if (hall.TrueRectangle())
             {
-                if (hh.direction == Direction.Up || hh.direction == Direction.Down)
+                if (hall.direction == Direction.Up || hall.direction == Direction.Down)
                 {
-                    for (int j = hh.top; j < hh.top + hh.bottom; j++)
+                    for (int j = hall.top; j < hall.top + hall.bottom; j++)
                     {
-                        var i = hh.left;
+                        var i = hall.left;
                         var obj = Instantiate(wallPref, new Vector3(i * offsetTile + offsetWall, 0, j * offsetTile), Quaternion.Euler(0, 90, 0));
                         obj.transform.SetParent(walls.transform);
 
-                        var obj2 = Instantiate(wallPref, new Vector3(i * offsetTile - offsetWall, 0, j * offsetTile), Quaternion.Euler(0, 90, 0));
-                        obj2.transform.SetParent(walls.transform);
+                        var oppositeWall = Instantiate(wallPref, new Vector3(i * offsetTile - offsetWall, 0, j * offsetTile), Quaternion.Euler(0, 90, 0));
+                        oppositeWall.transform.SetParent(walls.transform);
                     }
                 }
-                else if (hh.direction == Direction.Right || hh.direction == Direction.Left)
+                else if (hall.direction == Direction.Right || hall.direction == Direction.Left)
                 {
-                    for (int i = hh.left; i < hh.left + hh.right; i++)
+                    for (int i = hall.left; i < hall.left + hall.right; i++)
                     {
-                        var j = hh.top;
+                        var j = hall.top;
                         var obj = Instantiate(wallPref, new Vector3(i * offsetTile, 0, j * offsetTile + offsetWall), Quaternion.identity);
                         obj.transform.SetParent(walls.transform);
 
-                        var obj2 = Instantiate(wallPref, new Vector3(i * offsetTile, 0, j * offsetTile - offsetWall), Quaternion.identity);
-                        obj2.transform.SetParent(walls.transform);
+                        var oppositeWall = Instantiate(wallPref, new Vector3(i * offsetTile, 0, j * offsetTile - offsetWall), Quaternion.identity);
+                        oppositeWall.transform.SetParent(walls.transform);
                     }
                 }
             }
@@ -665,39 +664,39 @@ public class ProceduralGenerate : Photon.MonoBehaviour
     int GetRandomIndexConfig()
     {
         var sum = GetSumConfig();
-        var currentY = 0;
-        var ran = Random.Range(0, sum);
-        EnviermentRoom wordsCollect = null;
+        var cumulative = 0;
+        var roll = Random.Range(0, sum);
+        EnviermentRoom chosen = null;
         foreach (var conf in roomConfigs)
         {
             if (conf.probability == 0)
                 continue;
-            currentY += conf.probability;
-            if (ran < currentY)
+            cumulative += conf.probability;
+            if (roll < cumulative)
             {
-                wordsCollect = conf;
+                chosen = conf;
                 if (conf.once)
                     conf.probability = 0;
                 break;
             }
         }
-        if (wordsCollect == null)
+        if (chosen == null)
             return Random.Range(0, roomConfigs.Count);
 
-        return roomConfigs.IndexOf(wordsCollect);
+        return roomConfigs.IndexOf(chosen);
     }
 
     //Получить сумму вероятности рандомных комнат
     public int GetSumConfig()
     {
-        var y = 0;
+        var sum = 0;
         foreach (var conf in roomConfigs)
         {
             if (conf.probability == 0)
                 continue;
-            y += conf.probability;
+            sum += conf.probability;
         }
-        return y;
+        return sum;
     }
 
     //Найти комнату по координатам
@@ -725,60 +724,60 @@ public class ProceduralGenerate : Photon.MonoBehaviour
     //Алгоритм ВОЛНЫ
     int[,] FindWay(int xStart, int yStart)
     {
-        bool flag = true;
-        int[,] array = new int[maps.grid.x, maps.grid.y];
-        int t = 0;
+        bool searching = true;
+        int[,] way = new int[maps.grid.x, maps.grid.y];
+        int step = 0;
         for (int i = 0; i < maps.grid.x; i++)
         {
             for (int j = 0; j < maps.grid.y; j++)
             {
                 if (grid[i, j] == 0)
-                    array[i, j] = -2;
+                    way[i, j] = -2;
                 else
-                    array[i, j] = -1;
+                    way[i, j] = -1;
             }
         }
 
-        array[xStart, yStart] = 0;
-        while (flag)
+        way[xStart, yStart] = 0;
+        while (searching)
         {
-            bool flagInv = false;
+            bool marked = false;
             for (int i = 0; i < maps.grid.x; i++)
             {
                 for (int j = 0; j < maps.grid.y; j++)
                 {
-                    if (array[i, j] == t)
+                    if (way[i, j] == step)
                     {
-                        if (j - 1 >= 0 && array[i, j - 1] == -1)
+                        if (j - 1 >= 0 && way[i, j - 1] == -1)
                         {
-                            array[i, j - 1] = t + 1;
-                            flagInv = true;
+                            way[i, j - 1] = step + 1;
+                            marked = true;
                         }
-                        if (i - 1 >= 0 && array[i - 1, j] == -1)
+                        if (i - 1 >= 0 && way[i - 1, j] == -1)
                         {
-                            array[i - 1, j] = t + 1;
-                            flagInv = true;
+                            way[i - 1, j] = step + 1;
+                            marked = true;
                         }
-                        if (j + 1 < maps.grid.y && array[i, j + 1] == -1)
+                        if (j + 1 < maps.grid.y && way[i, j + 1] == -1)
                         {
-                            array[i, j + 1] = t + 1;
-                            flagInv = true;
+                            way[i, j + 1] = step + 1;
+                            marked = true;
                         }
-                        if (i + 1 < maps.grid.x && array[i + 1, j] == -1)
+                        if (i + 1 < maps.grid.x && way[i + 1, j] == -1)
                         {
-                            array[i + 1, j] = t + 1;
-                            flagInv = true;
+                            way[i + 1, j] = step + 1;
+                            marked = true;
                         }
                     }
                 }
             }
-            t++;
-            if (!flagInv)
-                flag = false;
+            step++;
+            if (!marked)
+                searching = false;
             else
-                flagInv = false;
+                marked = false;
         }
-        return array;
+        return way;
     }
 
 
@@ -821,9 +820,9 @@ public class ProceduralGenerate : Photon.MonoBehaviour
     public void GetRooms(byte[] bytes)
     {
         var list = Core.FromByteArray<RoomContainerList>(bytes);
-        foreach (var a in list.roomContainers)
+        foreach (var container in list.roomContainers)
         {
-            leafs.Add(new Leaf(a));
+            leafs.Add(new Leaf(container));
         }
         ShowLeafs();
         ShowGround();
@@ -849,9 +848,9 @@ public class ProceduralGenerate : Photon.MonoBehaviour
         var result = fileController.Load();
         if (result == null)
             return false;
-        foreach(var a in result.roomContainers)
+        foreach(var container in result.roomContainers)
         {
-            leafs.Add(new Leaf(a));
+            leafs.Add(new Leaf(container));
         }
         return true;
     }

@@ -237,17 +237,17 @@ public class ProceduralRoom : MonoBehaviour
             Enemies = ProceduralGenerate.CreateEmptyObject("Enemy", transform);
         for (int i = 0; i < enemiesBuffer.Count; i++)
         {
-            GameObject e;
+            GameObject enemy;
             if (PhotonNetwork.inRoom && PhotonNetwork.isMasterClient)
-                e = PhotonNetwork.InstantiateSceneObject("Enemy/" + enemiesBuffer[i].name, enemiesPosBuffer[i], Quaternion.Euler(0,
+                enemy = PhotonNetwork.InstantiateSceneObject("Enemy/" + enemiesBuffer[i].name, enemiesPosBuffer[i], Quaternion.Euler(0,
                     UnityEngine.Random.Range(0, 360), 0), 0, null);
 
             else
-                e = Instantiate(enemiesBuffer[i], enemiesPosBuffer[i], Quaternion.Euler(0,
+                enemy = Instantiate(enemiesBuffer[i], enemiesPosBuffer[i], Quaternion.Euler(0,
                     UnityEngine.Random.Range(0, 360), 0));
-            e.transform.SetParent(Enemies.transform);
-            enemyOnRoom.Add(e.transform);
-            e.GetComponent<Enemy>().curentRoom = this;
+            enemy.transform.SetParent(Enemies.transform);
+            enemyOnRoom.Add(enemy.transform);
+            enemy.GetComponent<Enemy>().curentRoom = this;
         }
         enemiesGenerated = true;
     }
@@ -256,7 +256,7 @@ public class ProceduralRoom : MonoBehaviour
     {
         var proc = Core.proceduralGenerate;
         int i = proc.GetRandomSetEnemy();
-        EnemyCount random = proc.enemySet[i];
+        EnemyCount enemyCount = proc.enemySet[i];
         List<Point> points = new List<Point>(centerPoint);
         foreach (var item in pointsEdge)
         {
@@ -265,20 +265,20 @@ public class ProceduralRoom : MonoBehaviour
 
         if (points.Count == 0)
             return;
-        for (int j = 0; j < random.Count; j++)
+        for (int j = 0; j < enemyCount.Count; j++)
         {
-            int random_x = UnityEngine.Random.Range(0, points.Count);
-            enemiesBuffer.Add(random[j]);
-            enemiesPosBuffer.Add((points[random_x].ToVector3() * 5 + new Vector3(UnityEngine.Random.Range(-1, 2), 0,
+            int pointIndex = UnityEngine.Random.Range(0, points.Count);
+            enemiesBuffer.Add(enemyCount[j]);
+            enemiesPosBuffer.Add((points[pointIndex].ToVector3() * 5 + new Vector3(UnityEngine.Random.Range(-1, 2), 0,
                 UnityEngine.Random.Range(-1, 2))));
         }
     }
     public void GenerateEnemy(GameObject enemy)
     {
         var points = centerPoint;
-        int random_x = UnityEngine.Random.Range(0, points.Count);
+        int pointIndex = UnityEngine.Random.Range(0, points.Count);
         enemiesBuffer.Add(enemy);
-        enemiesPosBuffer.Add((points[random_x].ToVector3()) * 5);
+        enemiesPosBuffer.Add((points[pointIndex].ToVector3()) * 5);
     }
 
     /// <summary>
@@ -594,7 +594,7 @@ public class ProceduralRoom : MonoBehaviour
     /// </summary>
     public void GenerateGarbage(ObjectRoom[] objects, int count)
     {
-        GameObject e = ProceduralGenerate.CreateEmptyObject("Garbage", transform);
+        GameObject garbage = ProceduralGenerate.CreateEmptyObject("Garbage", transform);
         List<Point> points = new List<Point>(centerPoint);
         foreach (var item in pointsEdge)
         {
@@ -621,11 +621,11 @@ public class ProceduralRoom : MonoBehaviour
                 leaf.roomContainer.gameObjects.Add(_obj);
                 obj = ProceduralGameObject.Instantiate(_obj);
             }
-            obj.transform.SetParent(e.transform);
+            obj.transform.SetParent(garbage.transform);
 
         }
 
-        ProceduralGenerate.CreateSubMeshWithoutCollider(e);
+        ProceduralGenerate.CreateSubMeshWithoutCollider(garbage);
     }
     #endregion
     public void AddDoor(ProceduralDoor door)
@@ -652,26 +652,26 @@ public class ProceduralRoom : MonoBehaviour
     /// <summary>
     /// Добавляет объект в комнату если он находится в ней
     /// </summary>
-    /// <param name="transform"></param>
-    public void AddRoomObject(Transform transform)
+    /// <param name="roomObject"></param>
+    public void AddRoomObject(Transform roomObject)
     {
         if (Enemies == null)
-            Enemies = ProceduralGenerate.CreateEmptyObject("Enemy", transform);
+            Enemies = ProceduralGenerate.CreateEmptyObject("Enemy", roomObject);
         if (Models == null)
-            Models = ProceduralGenerate.CreateEmptyObject("Models", transform);
-        if (transform.GetComponent<Enemy>() && !enemyOnRoom.Contains(transform))
+            Models = ProceduralGenerate.CreateEmptyObject("Models", roomObject);
+        if (roomObject.GetComponent<Enemy>() && !enemyOnRoom.Contains(roomObject))
         {
-            if (transform.GetComponent<Enemy>().die)
+            if (roomObject.GetComponent<Enemy>().die)
                 return;
-            transform.SetParent(Enemies.transform);
-            enemyOnRoom.Add(transform);
-            transform.GetComponent<Enemy>().curentRoom = this;
+            roomObject.SetParent(Enemies.transform);
+            enemyOnRoom.Add(roomObject);
+            roomObject.GetComponent<Enemy>().curentRoom = this;
         }
         else
-       if (transform.GetComponent<ObjectInventory>() && !lootObject.Contains(transform))
+       if (roomObject.GetComponent<ObjectInventory>() && !lootObject.Contains(roomObject))
         {
-            lootObject.Add(transform);
-            transform.SetParent(Models.transform);
+            lootObject.Add(roomObject);
+            roomObject.SetParent(Models.transform);
         }
     }
 

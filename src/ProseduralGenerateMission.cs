@@ -107,17 +107,17 @@ public class ProseduralGenerateMission : Photon.MonoBehaviour
             photonMission = new PhotonMission();
             Vector2 size = new Vector2(xSize / 1.5f, ySize / 1.5f);
             grid = GenerateNoiseMap((int)size.x, (int)size.y, scale);
-            float maxHard = 0;
+            float maxNoise = 0;
             int x = 0; int y = 0;
             for (int i = 0; i < (int)size.x; i++)
             {
                 for (int j = 0; j < (int)size.y; j++)
                 {
-                    if (maxHard < grid[i, j])
+                    if (maxNoise < grid[i, j])
                     {
                         x = i - (int)size.x / 2;
                         y = j - (int)size.y / 2;
-                        maxHard = grid[i, j];
+                        maxNoise = grid[i, j];
                     }
                 }
             }
@@ -185,8 +185,8 @@ public class ProseduralGenerateMission : Photon.MonoBehaviour
 
             UsedPos.Add(pos);
             Vector3 euler = new PhotonVector(Quaternion.Euler(0, UnityEngine.Random.Range(0f, 360f), 0).eulerAngles).position;
-            GameObject objec = Instantiate(treeAndStone[indexTree], pos, Quaternion.Euler(euler));
-            objec.transform.SetParent(Collider);
+            GameObject objTree = Instantiate(treeAndStone[indexTree], pos, Quaternion.Euler(euler));
+            objTree.transform.SetParent(Collider);
             if(addPhotonMission)
             {
                 photonMission.treeTr.Add(new PhotonMission.PhotonTransform(pos, euler));
@@ -202,8 +202,8 @@ public class ProseduralGenerateMission : Photon.MonoBehaviour
         {
             int indexGrass = UnityEngine.Random.Range(0, grass.Length);
             Vector3 pos = new PhotonVector(new Vector3(UnityEngine.Random.Range(-xSize, xSize), 0, UnityEngine.Random.Range(-ySize, ySize))).position;
-            GameObject objec = Instantiate(grass[indexGrass], pos, Quaternion.Euler(0, UnityEngine.Random.Range(0f, 360f), 0));
-            objec.transform.SetParent(NonCollider);
+            GameObject objGrass = Instantiate(grass[indexGrass], pos, Quaternion.Euler(0, UnityEngine.Random.Range(0f, 360f), 0));
+            objGrass.transform.SetParent(NonCollider);
             if (addPhotonMission)
             {
                 photonMission.grassPos.Add(new PhotonVector(pos));
@@ -228,19 +228,17 @@ public class ProseduralGenerateMission : Photon.MonoBehaviour
         missionPreset = objMission.GetComponent<MissionPreset>();
         foreach (PhotonMission.PhotonTransform tr in photonMission.treeTr)
         {
-            PhotonMission.PhotonTransform addTr =  tr;
-            int listIndex = photonMission.treeTr.IndexOf(addTr);
+            int listIndex = photonMission.treeTr.IndexOf(tr);
             if (listIndex < 0 || listIndex >= photonMission.treeIndex.Count) { continue; }
             int indexTree = photonMission.treeIndex[listIndex];
             if (indexTree < 0 || indexTree >= treeAndStone.Length) { continue; }
-            GameObject objTree = Instantiate(treeAndStone[indexTree], addTr.pos.position, addTr.getRot);
+            GameObject objTree = Instantiate(treeAndStone[indexTree], tr.pos.position, tr.getRot);
             objTree.transform.SetParent(Collider);
         }
         foreach (PhotonVector tr in photonMission.grassPos)
         {
-            PhotonVector addTr = tr;
             int indexGrass = UnityEngine.Random.Range(0, grass.Length);
-            GameObject objGrass = Instantiate(grass[indexGrass], addTr.position, Quaternion.Euler(0, UnityEngine.Random.Range(0f, 360f), 0));
+            GameObject objGrass = Instantiate(grass[indexGrass], tr.position, Quaternion.Euler(0, UnityEngine.Random.Range(0f, 360f), 0));
             objGrass.transform.SetParent(NonCollider);
         }
         ProceduralGenerate.CreateSubMesh(Collider.gameObject, true);

@@ -15,19 +15,19 @@ public class RateUsMenu : MonoBehaviour {
     {
         if (PlayerPrefs.HasKey("RateUs"))
         {
-            int id = PlayerPrefs.GetInt("RateUs");
-            if (id == -1)
+            int count = PlayerPrefs.GetInt("RateUs");
+            if (count == -1)
             {
                 return;
             }
 
-            id++;
-            if (id >= 10)
+            count++;
+            if (count >= 10)
             {
                 gameObject.SetActive(true);
                 Core.hud.HUD.SetActive(false);
             }
-            PlayerPrefs.SetInt("RateUs", id);
+            PlayerPrefs.SetInt("RateUs", count);
         }
         else
         {

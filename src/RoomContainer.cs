@@ -109,9 +109,8 @@ public class ProceduralGameObject
     {
         int i = obj.index;
         int v = obj.verius;
-        GameObject a = PhotonNetwork.InstantiateSceneObject("Loot/" + Core.assetObjectsRoom.GetObjectRoom(i).GetObject(v).name,
+        return PhotonNetwork.InstantiateSceneObject("Loot/" + Core.assetObjectsRoom.GetObjectRoom(i).GetObject(v).name,
             obj.position.GetVector3(), obj.rotation.GetQuaternion(), 0, null);
-        return a;
     }
 
 }

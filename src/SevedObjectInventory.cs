@@ -63,8 +63,7 @@ public class SevedObjectInventory : ObjectInventory
         foreach (var sevedObject in sevedObjects)
         {
             if(sevedObject == null) continue;
-            ObjectsStatic os = new ObjectsStatic(sevedObject);
-            PlayerInformationStatic.gameState.AddObjectStatic(os);
+            PlayerInformationStatic.gameState.AddObjectStatic(new ObjectsStatic(sevedObject));
         }
     }
 }

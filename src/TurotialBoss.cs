@@ -64,10 +64,10 @@ public class TurotialBoss : TutorialEnemy
 
         // True only when the first collider hit along the boss's facing belongs to the target's
         // root object.
-        bool ray1 = RayForward(5);
+        bool targetAhead = RayForward(5);
 
         if (MayAttack(dist))
-            if (ray1) typeAttack = (int)TypeAttack.punch;
+            if (targetAhead) typeAttack = (int)TypeAttack.punch;
             else typeAttack = (int)TypeAttack.jump;
 
         // Past radiusExitTarget the target is dropped, and Update then searches again within the

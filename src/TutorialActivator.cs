@@ -18,12 +18,11 @@ public class TutorialActivator : MonoBehaviour
         {
             base.enabled = false;
         }
-        int i = 0;
-        for (i = 0; i < goToActivate.Length; i++)
+        for (int i = 0; i < goToActivate.Length; i++)
         {
             goToActivate[i].SetActive(true);
         }
-        for (i = 0; i < goToDisable.Length; i++)
+        for (int i = 0; i < goToDisable.Length; i++)
         {
             goToDisable[i].SetActive(false);
         }

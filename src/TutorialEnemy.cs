@@ -151,14 +151,14 @@ public class TutorialEnemy : MonoBehaviour, IHealth, IDamage
         if (agent.enabled) agent.isStopped = !value;
     }
 
-    public void FindTarget(float minDist)
+    public void FindTarget(float radius)
     {
         // Enemies belonging to a room stay passive until the player has entered it.
         if (room != null) if (room.isOpened == false) return;
         if (Core.player != null)
         {
             var dist = (transform.position - Core.player.transform.position).magnitude;
-            if (minDist >= dist && !Core.player.die)
+            if (radius >= dist && !Core.player.die)
                 target = Core.player.transform;
         }
     }
@@ -198,9 +198,9 @@ public class TutorialEnemy : MonoBehaviour, IHealth, IDamage
 
         if (target != null)
         {
-            var script = target.GetComponent<Player>();
+            var player = target.GetComponent<Player>();
             // Hands the body to the player's nearObjects so it can be looted.
-            if (script) script.nearObjects.Add(gameObject);
+            if (player) player.nearObjects.Add(gameObject);
         }
 
         // Closes any open attack window so the weapon collider stops dealing damage.

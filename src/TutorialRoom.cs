@@ -56,8 +56,8 @@ public class TutorialRoom : MonoBehaviour
                 player.targets.Clear();
                 foreach (var enemy in tutorialEnemies)
                 {
-                    if (enemy.GetComponent<TutorialEnemy>().individualHP)
-                        enemy.GetComponent<TutorialEnemy>().ShowBar();
+                    if (enemy.individualHP)
+                        enemy.ShowBar();
 
                     player.targets.Add(enemy.transform);
                 }

@@ -9,7 +9,7 @@ public class UsingHUD : MonoBehaviour {
     public void SetUsing(Transform obj, float timeWait)
     {
         this.timeWait = timeWait;
-        transform.position = Core.player.mainCamera.WorldToScreenPoint(obj.transform.position + Vector3.up * 3);      
+        transform.position = Core.player.mainCamera.WorldToScreenPoint(obj.position + Vector3.up * 3);      
         gameObject.SetActive(true);
     }
 

@@ -89,10 +89,10 @@ public class Weapon : MonoBehaviour
         item.status -= minus;
         if (item.status <= 0)
         {
-            ItemObject item = this.item.GetItem();
-            if (item == null) return;
+            ItemObject itemObject = this.item.GetItem();
+            if (itemObject == null) return;
             if (GameUI.messageBox != null)
-                GameUI.messageBox.Show(TORVORO.Localization.LocalizationManager.Localize("Hud.WeaponBreak", item.Name), item.sprite);
+                GameUI.messageBox.Show(TORVORO.Localization.LocalizationManager.Localize("Hud.WeaponBreak", itemObject.Name), itemObject.sprite);
             Core.pis.inventory.DeleteEquipment(this.item);
             Core.pis.inventory.DeleteItem(this.item);
             Core.sound.AudioBreak();

@@ -46,11 +46,11 @@ public class WeaponManager : MonoBehaviour
         {
             hand[i].StartWeapon(FastItem.none, player);
         }
-        foreach (Transform item in blood.GetComponentsInChildren<Transform>())
+        foreach (Transform child in blood.GetComponentsInChildren<Transform>())
         {
-            if (item.GetComponent<ParticleSystem>())
+            if (child.GetComponent<ParticleSystem>())
             {
-                var main = item.GetComponent<ParticleSystem>().main;
+                var main = child.GetComponent<ParticleSystem>().main;
                 main.startColor = new ParticleSystem.MinMaxGradient(Color.blue);
             }
 
@@ -77,8 +77,8 @@ public class WeaponManager : MonoBehaviour
             player.AnimSetBool("Shoot", false);
             player.AnimSetInt("WeaponType", 0);
         }
-        ItemObject items = fitem.GetItem();
-        GameObject obj = Instantiate(Core.inventory.GetPrefab(items.name), point);
+        ItemObject itemObject = fitem.GetItem();
+        GameObject obj = Instantiate(Core.inventory.GetPrefab(itemObject.name), point);
         weaponObj = obj.GetComponent<Weapon>();
         weaponObj.StartWeapon(fitem, player);
     }

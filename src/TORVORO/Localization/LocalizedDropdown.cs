@@ -23,14 +23,14 @@ namespace TORVORO.Localization
 
 		private void Localize()
 		{
-			Dropdown txt = GetComponent<Dropdown>();
+			Dropdown dropdown = GetComponent<Dropdown>();
 
 			for (int i = 0; i < LocalizationKeys.Length; i++) 
 			{
-				txt.options[i].text = LocalizationManager.Localize(LocalizationKeys[i]);
+				dropdown.options[i].text = LocalizationManager.Localize(LocalizationKeys[i]);
 			}
 
-			txt.captionText.text = LocalizationManager.Localize(LocalizationKeys[txt.value]);
+			dropdown.captionText.text = LocalizationManager.Localize(LocalizationKeys[dropdown.value]);
 		}
 	}
 }

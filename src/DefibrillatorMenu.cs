@@ -19,10 +19,10 @@ public class DefibrillatorMenu : MonoBehaviour
 	public void ShowMenu()
 	{
 		use.text = LocalizationManager.Localize("Inventory.DefebrillatorUse") + " ( " + Core.pis.defibrillator + " )";
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		BtnADS.SetActive(false);
-		base.transform.Find("Under").Find("Text").GetComponent<Text>().resizeTextForBestFit = false;
-		base.transform.Find("Under").Find("Text").GetComponent<Text>().fontSize = 102;
+		transform.Find("Under").Find("Text").GetComponent<Text>().resizeTextForBestFit = false;
+		transform.Find("Under").Find("Text").GetComponent<Text>().fontSize = 102;
 	}
 
 	public void Use()

@@ -11,6 +11,6 @@ public class DialogeMessage : MonoBehaviour
 	public void SetMessage(bool value, string message)
 	{
 		text.text = message;
-		base.gameObject.SetActive(value);
+		gameObject.SetActive(value);
 	}
 }

@@ -31,7 +31,7 @@ public class DialogueShelterMap : MonoBehaviour
 	{
 		// Returns early while the dialog is already open, so a second location tap cannot replace
 		// the one shown.
-		if (base.gameObject.activeSelf)
+		if (gameObject.activeSelf)
 		{
 			return;
 		}
@@ -72,7 +72,7 @@ public class DialogueShelterMap : MonoBehaviour
 		this.nameShelter.text = shelter.shelterName;
 		this.scene = shelter.scene;
 		this.bg.sprite = shelter.spritBg;
-		base.gameObject.SetActive(true);
+		gameObject.SetActive(true);
 		// Turns on only the first shelter.level markers; for example, level 2 with four markers
 		// leaves markers 0 and 1 on.
 		for (int i = 0; i < this.levels.Length; i++)
@@ -104,7 +104,7 @@ public class DialogueShelterMap : MonoBehaviour
 	public void Go()
 	{
 		Core.sound.AudioTap();
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		MapController.instance.Go(this.shelter);
 	}
 
@@ -112,7 +112,7 @@ public class DialogueShelterMap : MonoBehaviour
 	{
 		Core.sound.AudioClose();
 		this.scene = string.Empty;
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 
 	public void Run()
@@ -120,7 +120,7 @@ public class DialogueShelterMap : MonoBehaviour
 		Core.sound.AudioTap();
 		// Energy is charged only for running; Go charges nothing here.
 		Core.pis.energy -= MapController.instance.GetPrice(this.shelter);
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		MapController.instance.Run(this.shelter);
 	}
 }

@@ -10,13 +10,13 @@ public class TutorialActivator : MonoBehaviour
 
     private void OnTriggerEnter(Collider other)
     {
-        if (!base.enabled)
+        if (!enabled)
         {
             return;
         }
         if (once)
         {
-            base.enabled = false;
+            enabled = false;
         }
         for (int i = 0; i < goToActivate.Length; i++)
         {
